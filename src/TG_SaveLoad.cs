@@ -1,0 +1,30 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.IO;
+public static class TG_SaveLoad  {
+		
+		public static List<TG_GameData> savedGames = new List<TG_GameData>();
+		
+	public static void Save() {
+		TG_DataFunction.instance.SaveAll();
+		savedGames.Add(TG_DataFunction.instance.gameData);
+		BinaryFormatter bf = new BinaryFormatter();
+		FileStream file = File.Create (Application.persistentDataPath + "/data.tg");
+		bf.Serialize(file, savedGames);
+		file.Close();
+	}
+	
+	public static void Load() {
+		if(File.Exists(Application.persistentDataPath + "/data.tg")) {
+			BinaryFormatter bf = new BinaryFormatter();
+			FileStream file = File.Open (Application.persistentDataPath + "/data.tg", FileMode.Open);
+			savedGames = (List<TG_GameData>)bf.Deserialize(file);
+			file.Close();
+
+			TG_DataFunction.instance.gameData = savedGames [0];
+			TG_DataFunction.instance.gameData.Init();
+			TG_DataFunction.instance.LoadAll();
+		}
+	}
+}

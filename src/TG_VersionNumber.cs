@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TG_VersionNumber : MonoBehaviour {
+
+
+	[SerializeField]
+	private Text versionText;
+
+	// Use this for initialization
+	void Start () {
+		string version = Application.version;
+		// A version of "1.2" is shown as "v1.2".
+		versionText.text = "v" + version;
+	}
+}
