@@ -178,6 +178,12 @@ public class TG_BugsTrail : MonoBehaviour
     {
         UpdateSurroundingBats();
         UpdateBats();
+        intervalCounter += Time.deltaTime;
+        if (intervalCounter >= interval)
+        {
+            intervalCounter = 0;
+            CreateBat();
+        }
     }
 
     void UpdateBats()

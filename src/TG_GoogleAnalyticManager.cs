@@ -36,7 +36,7 @@ public class TG_GoogleAnalyticManager : MonoBehaviour{
 		GoogleAnalytics.StartTracking ();// Initiates Google Analytics, and logs the initial AppView (session count, recurring users)
 	}
 	
-	public void TrackEvent(string category, string action, string label, int value){// logs Basic Events
+	public void TrackEvent(string category, string action, string label, int value = 0){// logs Basic Events
 		if (GoogleAnalytics.Client == null) return;
 			GoogleAnalytics.Client.SendEventHit(category, action, label, value);
 	}

@@ -50,6 +50,7 @@ public class TG_ObstacleCreator : MonoBehaviour {
       if (go == null) {
         go = Instantiate (prefab) as GameObject;
       }
+      go.name = name;
       go.GetComponent<TG_ObstacleController> ().Reset ();
       go.transform.rotation = Quaternion.identity;
       go.transform.SetParent (TG_StaticVars.instance.ObjectParent.transform, false);

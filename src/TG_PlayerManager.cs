@@ -291,6 +291,7 @@ public class TG_PlayerManager : MonoBehaviour
         {
             go = Instantiate(prefab) as GameObject;
         }
+        go.name = prefabName;
         // SetParent with worldPositionStays false runs before the world position is set, so the
         // final position is exact.
         go.transform.rotation = Quaternion.identity;

@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+	// The console of the example: commands in, what the player would see out.
+	public static class GameConsole
+	{
+		static int playedSeen;
+
+		// A fresh start of the app: nothing left of a previous one but the save on disk.
+		public static void Start(string dataPath, int seed = 1)
+		{
+			Host.Reset();
+			Scenes.Register();
+			Directory.CreateDirectory(dataPath);
+			Host.PersistentDataPath = dataPath;
+			TG_SaveLoad.savedGames = new List<TG_GameData>();
+			UnityEngine.Random.InitState(seed);
+			playedSeen = AudioSource.played.Count;
+			Host.LoadScene("Boot");
+		}
+
+		public static string Run(string commandLine)
+		{
+			string[] w = commandLine.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) return "";
+			string arg = w.Length > 1 ? w[1] : "";
+			switch (w[0].ToLowerInvariant())
+			{
+				case "tap":
+					Vector2 p = w.Length > 2 ? new Vector2(F(w[1]), F(w[2])) : new Vector2(Screen.width / 2f, Screen.height / 2f);
+					Host.Tap(p);
+					Host.Step(); Host.Step();
+					return "";
+				case "key":
+					KeyCode k;
+					if (!Enum.TryParse(arg, true, out k)) return "no key " + arg;
+					Host.Key(k);
+					Host.Step();
+					return "";
+				case "click":
+					foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
+						if (b.name == arg && b.gameObject.activeInHierarchy && b.enabled && b.interactable)
+						{
+							b.onClick.Invoke();
+							Host.Step();
+							return "";
+						}
+					return "no active button " + arg;
+				case "answer":
+					if (MobileNativeDialog.current == null) return "no dialog";
+					MobileNativeDialog.current.Answer(arg.ToLowerInvariant() == "yes");
+					Host.Step();
+					return "";
+				case "wait":
+					Host.Wait(w.Length > 1 ? F(arg) : 1);
+					return "";
+				case "look":
+					return Look();
+				case "quit":
+					Host.QuitRequested = true;
+					return "bye";
+			}
+			return "unknown command: " + w[0] + " (tap [X Y] | key NAME | click NAME | answer yes|no | wait S | look | quit)";
+		}
+
+		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		static string Look()
+		{
+			StringBuilder sb = new StringBuilder();
+			sb.AppendLine("scene: " + Host.CurrentScene);
+			foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+				if (t.enabled && t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text))
+					sb.AppendLine("  " + t.name + ": " + t.text.Replace("\n", " "));
+			List<string> playing = new List<string>();
+			foreach (AudioSource s in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+				if (s.isPlaying && s.clip != null && !s.mute) playing.Add(s.clip.name);
+			sb.AppendLine("playing: " + string.Join(", ", playing));
+			List<string> played = AudioSource.played;
+			if (playedSeen > played.Count) playedSeen = 0;
+			sb.AppendLine("sounds since last look: " + string.Join(", ", played.GetRange(playedSeen, played.Count - playedSeen)));
+			playedSeen = played.Count;
+			MobileNativeDialog d = MobileNativeDialog.current;
+			if (d != null) sb.AppendLine("dialog: " + d.title + " - " + d.message + " (answer yes|no)");
+			return sb.ToString().TrimEnd();
+		}
+	}
+}

@@ -1,0 +1,241 @@
+// Stand-in for Unity's maths types (Vector2, Vector3, Quaternion, Color, Mathf, Rect, Bounds, Random).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Vector2
+	{
+		public float x, y;
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public void Set(float x, float y) { this.x = x; this.y = y; }
+		public static Vector2 zero => new Vector2(0, 0);
+		public static Vector2 one => new Vector2(1, 1);
+		public static Vector2 up => new Vector2(0, 1);
+		public static Vector2 right => new Vector2(1, 0);
+		public float magnitude => (float)Math.Sqrt(x * x + y * y);
+		public float sqrMagnitude => x * x + y * y;
+		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
+		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
+		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
+		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
+		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
+		public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
+		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
+		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+		public override bool Equals(object o) => o is Vector2 v && x == v.x && y == v.y;
+		public override int GetHashCode() => HashCode.Combine(x, y);
+		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x + 0f, y + 0f);
+	}
+
+	[Serializable]
+	public struct Vector3
+	{
+		public float x, y, z;
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
+		public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public static Vector3 zero => new Vector3(0, 0, 0);
+		public static Vector3 one => new Vector3(1, 1, 1);
+		public static Vector3 up => new Vector3(0, 1, 0);
+		public static Vector3 down => new Vector3(0, -1, 0);
+		public static Vector3 left => new Vector3(-1, 0, 0);
+		public static Vector3 right => new Vector3(1, 0, 0);
+		public static Vector3 forward => new Vector3(0, 0, 1);
+		public static Vector3 back => new Vector3(0, 0, -1);
+		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+		public float sqrMagnitude => x * x + y * y + z * z;
+		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+		public void Normalize() => this = normalized;
+		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d) { var v = b - a; float m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
+		public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
+		public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
+		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+		public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
+		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+		public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
+		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+		public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
+		public override int GetHashCode() => HashCode.Combine(x, y, z);
+		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x + 0f, y + 0f, z + 0f);
+	}
+
+	[Serializable]
+	public struct Quaternion
+	{
+		public float x, y, z, w;
+		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
+		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		{
+			axis = axis.normalized;
+			double h = angle * Mathf.Deg2Rad * 0.5;
+			float s = (float)Math.Sin(h);
+			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
+		}
+
+		// Unity's order: z first, then x, then y.
+		public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
+		public static Quaternion Inverse(Quaternion q) { float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w; if (n == 0) n = 1; return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
+
+		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
+		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+		{
+			var f = forward.normalized;
+			if (f.sqrMagnitude == 0) return identity;
+			var r = Vector3.Cross(up, f);
+			r = r.sqrMagnitude < 1e-10f ? Vector3.right : r.normalized;
+			var u = Vector3.Cross(f, r);
+			// rotation matrix with columns r, u, f
+			float m00 = r.x, m01 = u.x, m02 = f.x, m10 = r.y, m11 = u.y, m12 = f.y, m20 = r.z, m21 = u.z, m22 = f.z;
+			float tr = m00 + m11 + m22;
+			if (tr > 0) { float s = (float)Math.Sqrt(tr + 1) * 2; return new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s); }
+			if (m00 > m11 && m00 > m22) { float s = (float)Math.Sqrt(1 + m00 - m11 - m22) * 2; return new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s); }
+			if (m11 > m22) { float s = (float)Math.Sqrt(1 + m11 - m00 - m22) * 2; return new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s); }
+			{ float s = (float)Math.Sqrt(1 + m22 - m00 - m11) * 2; return new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s); }
+		}
+
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				float r02 = 2 * (x * z + w * y), r12 = 2 * (y * z - w * x), r22 = 1 - 2 * (x * x + y * y);
+				float r10 = 2 * (x * y + w * z), r11 = 1 - 2 * (x * x + z * z), r00 = 1 - 2 * (y * y + z * z), r20 = 2 * (x * z - w * y);
+				double ex = Math.Asin(Math.Clamp(-r12, -1f, 1f)), ey, ez;
+				if (Math.Abs(r12) < 0.9999f) { ey = Math.Atan2(r02, r22); ez = Math.Atan2(r10, r11); }
+				else { ey = Math.Atan2(-r20, r00); ez = 0; }
+				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
+			}
+			set { this = Euler(value); }
+		}
+		static float Deg(double r) { float d = (float)(r * 180 / Math.PI) % 360; return d < 0 ? d + 360 : d + 0f; }
+
+		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
+			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+			a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+			a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
+			a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+
+		public static Vector3 operator *(Quaternion q, Vector3 v)
+		{
+			var u = new Vector3(q.x, q.y, q.z);
+			var t = 2 * Vector3.Cross(u, v);
+			return v + q.w * t + Vector3.Cross(u, t);
+		}
+		public static bool operator ==(Quaternion a, Quaternion b) => Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f;
+		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
+		public override bool Equals(object o) => o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w;
+		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
+		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+	}
+
+	[Serializable]
+	public struct Color
+	{
+		public float r, g, b, a;
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public Color(float r, float g, float b) : this(r, g, b, 1) { }
+		public static Color white => new Color(1, 1, 1);
+		public static Color black => new Color(0, 0, 0);
+		public static Color red => new Color(1, 0, 0);
+		public static Color green => new Color(0, 1, 0);
+		public static Color blue => new Color(0, 0, 1);
+		public static Color yellow => new Color(1, 0.92f, 0.016f);
+		public static Color clear => new Color(0, 0, 0, 0);
+		public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
+		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
+		public static bool operator !=(Color x, Color y) => !(x == y);
+		public override bool Equals(object o) => o is Color c && c == this;
+		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
+		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+	}
+
+	public static class Mathf
+	{
+		public const float PI = (float)Math.PI, Infinity = float.PositiveInfinity, NegativeInfinity = float.NegativeInfinity;
+		public const float Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Epsilon = float.Epsilon;
+		public static float Abs(float f) => Math.Abs(f);
+		public static int Abs(int i) => Math.Abs(i);
+		public static float Min(float a, float b) => a < b ? a : b;
+		public static int Min(int a, int b) => a < b ? a : b;
+		public static float Max(float a, float b) => a > b ? a : b;
+		public static int Max(int a, int b) => a > b ? a : b;
+		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
+		public static float Clamp01(float v) => Clamp(v, 0, 1);
+		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+		public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
+		public static float MoveTowards(float a, float b, float d) => Math.Abs(b - a) <= d ? b : a + Math.Sign(b - a) * d;
+		public static float Sign(float f) => f >= 0 ? 1 : -1;
+		public static float Sqrt(float f) => (float)Math.Sqrt(f);
+		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
+		public static float Sin(float f) => (float)Math.Sin(f);
+		public static float Cos(float f) => (float)Math.Cos(f);
+		public static float Tan(float f) => (float)Math.Tan(f);
+		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+		public static float Floor(float f) => (float)Math.Floor(f);
+		public static float Ceil(float f) => (float)Math.Ceiling(f);
+		public static float Round(float f) => (float)Math.Round(f);
+		public static int FloorToInt(float f) => (int)Math.Floor(f);
+		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+		public static int RoundToInt(float f) => (int)Math.Round(f);
+		public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.1e-44f);
+	}
+
+	[Serializable]
+	public struct Rect
+	{
+		public float x, y, width, height;
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public float xMin => x;
+		public float yMin => y;
+		public float xMax => x + width;
+		public float yMax => y + height;
+		public Vector2 center => new Vector2(x + width / 2, y + height / 2);
+		public Vector2 size => new Vector2(width, height);
+		public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
+	}
+
+	[Serializable]
+	public struct Bounds
+	{
+		public Vector3 center, extents;
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
+		public Vector3 size { get => extents * 2; set => extents = value * 0.5f; }
+		public Vector3 min => center - extents;
+		public Vector3 max => center + extents;
+		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
+		public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
+		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
+		public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
+		public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
+		public override string ToString() => "Center: " + center + ", Extents: " + extents;
+	}
+
+	public static class Random
+	{
+		static System.Random rng = new System.Random();
+		public static void InitState(int seed) => rng = new System.Random(seed);
+		// int Range excludes max; float Range includes it.
+		public static int Range(int min, int max) => max <= min ? min : min + rng.Next(max - min);
+		public static float Range(float min, float max) => min + (max - min) * value;
+		public static float value => rng.Next(0x1000001) / 16777216f;
+		public static Vector2 insideUnitCircle { get { double a = rng.NextDouble() * 2 * Math.PI, r = Math.Sqrt(rng.NextDouble()); return new Vector2((float)(r * Math.Cos(a)), (float)(r * Math.Sin(a))); } }
+	}
+}
