@@ -85,7 +85,13 @@ namespace Example
 			sb.AppendLine("playing: " + string.Join(", ", playing));
 			List<string> played = AudioSource.played;
 			if (playedSeen > played.Count) playedSeen = 0;
-			sb.AppendLine("sounds since last look: " + string.Join(", ", played.GetRange(playedSeen, played.Count - playedSeen)));
+			List<string> heard = new List<string>();
+			for (int i = playedSeen, n; i < played.Count; i += n)
+			{
+				for (n = 1; i + n < played.Count && played[i + n] == played[i]; n++) { }
+				heard.Add(n > 1 ? played[i] + " x" + n : played[i]);
+			}
+			sb.AppendLine("sounds since last look: " + string.Join(", ", heard));
 			playedSeen = played.Count;
 			MobileNativeDialog d = MobileNativeDialog.current;
 			if (d != null) sb.AppendLine("dialog: " + d.title + " - " + d.message + " (answer yes|no)");

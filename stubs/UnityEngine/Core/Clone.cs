@@ -45,7 +45,6 @@ namespace UnityEngine
 			var dt = d.transform;
 			map[s] = d; map[st] = dt;
 			dt.lp = st.lp; dt.lr = st.lr; dt.ls = st.ls;
-			if (st is RectTransform sr) ((RectTransform)dt).sizeDelta = sr.sizeDelta;
 			foreach (var c in s.comps)
 			{
 				if (c is Transform || c.destroyed) continue;

@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale { get; set; } = 1;
@@ -20,10 +19,9 @@ namespace UnityEngine
 			unscaledDeltaTime = 1f / 60;
 			deltaTime = unscaledDeltaTime * timeScale;
 			time += deltaTime;
-			unscaledTime += unscaledDeltaTime;
 			realtimeSinceStartup += unscaledDeltaTime;
 		}
-		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; }
+		internal static void Reset() { time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -108,14 +106,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-	}
-
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) => Host.LoadScene(sceneName);
-		public static Scene GetActiveScene() => new Scene { name = Host.CurrentScene };
 	}
 }

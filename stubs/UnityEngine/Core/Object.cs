@@ -107,7 +107,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { foreach (var c in comps) if (c is T t && !c.destroyed) return t; return default; }
-		public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
 		public T[] GetComponents<T>() { var r = new List<T>(); foreach (var c in comps) if (c is T t && !c.destroyed) r.Add(t); return r.ToArray(); }
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive)
@@ -132,8 +131,6 @@ namespace UnityEngine
 		}
 
 		public bool CompareTag(string t) => tag == t;
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool found = false;
@@ -145,7 +142,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name) { foreach (var g in Host.objects) if (g.name == name && g.activeInHierarchy) return g; return null; }
 		public static GameObject FindGameObjectWithTag(string tag) { foreach (var g in Host.objects) if (g.tag == tag && g.activeInHierarchy) return g; return null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { var r = new List<GameObject>(); foreach (var g in Host.objects) if (g.tag == tag && g.activeInHierarchy) r.Add(g); return r.ToArray(); }
 	}
 
 	public class Component : Object
@@ -156,7 +152,6 @@ namespace UnityEngine
 		public string tag { get => go.tag; set => go.tag = value; }
 		public override string name { get => go.name; set => go.name = value; }
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
@@ -164,7 +159,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 		public bool CompareTag(string t) => go.tag == t;
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
 		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
 	}
 

@@ -20,14 +20,11 @@ namespace UnityEngine
 		public Vector3 localPosition { get => lp; set => lp = value; }
 		public Quaternion localRotation { get => lr; set => lr = value; }
 		public Vector3 localScale { get => ls; set => ls = value; }
-		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 		public Vector3 position { get { World(out var p, out _, out _); return p; } set => lp = par is null ? value : par.InverseTransformPoint(value); }
 		public Quaternion rotation { get { World(out _, out var r, out _); return r; } set => lr = par is null ? value : Quaternion.Inverse(par.rotation) * value; }
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale { get { World(out _, out _, out var s); return s; } }
 		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		// World position, rotation and scale through the parent chain.
 		void World(out Vector3 p, out Quaternion r, out Vector3 s)
@@ -66,7 +63,6 @@ namespace UnityEngine
 		}
 
 		public void Rotate(float x, float y, float z) => lr = lr * Quaternion.Euler(x, y, z);
-		public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			var q = Quaternion.AngleAxis(angle, axis);
@@ -80,7 +76,6 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition { get => lp; set => lp = new Vector3(value.x, value.y, lp.z); }
-		public Vector2 sizeDelta;
 
 		// Takes the place of a plain Transform (AddComponent<RectTransform>), keeping hierarchy and values.
 		internal RectTransform Replace(Transform old)
