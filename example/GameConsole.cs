@@ -11,7 +11,7 @@ namespace Example
 	// The console of the example: commands in, what the player would see out.
 	public static class GameConsole
 	{
-		static int playedSeen;
+		static int playedSeen, logSeen;
 
 		// A fresh start of the app: nothing left of a previous one but the save on disk.
 		public static void Start(string dataPath, int seed = 1)
@@ -23,6 +23,7 @@ namespace Example
 			TG_SaveLoad.savedGames = new List<TG_GameData>();
 			UnityEngine.Random.InitState(seed);
 			playedSeen = AudioSource.played.Count;
+			logSeen = 0;
 			Host.LoadScene("Boot");
 		}
 
@@ -45,8 +46,9 @@ namespace Example
 					Host.Step();
 					return "";
 				case "click":
-					foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
-						if (b.name == arg && b.gameObject.activeInHierarchy && b.enabled && b.interactable)
+					Button[] buttons = UnityEngine.Object.FindObjectsOfType<Button>();
+					for (int i = buttons.Length - 1; i >= 0; i--) // the last made is drawn on top
+						if (buttons[i] is Button b && b.name == arg && b.gameObject.activeInHierarchy && b.enabled && b.interactable)
 						{
 							b.onClick.Invoke();
 							Host.Step();
@@ -93,6 +95,8 @@ namespace Example
 			}
 			sb.AppendLine("sounds since last look: " + string.Join(", ", heard));
 			playedSeen = played.Count;
+			if (logSeen > Host.Log.Count) logSeen = 0;
+			for (; logSeen < Host.Log.Count; logSeen++) sb.AppendLine("host: " + Host.Log[logSeen]); // ads, notifications, store page...
 			MobileNativeDialog d = MobileNativeDialog.current;
 			if (d != null) sb.AppendLine("dialog: " + d.title + " - " + d.message + " (answer yes|no)");
 			return sb.ToString().TrimEnd();

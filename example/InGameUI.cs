@@ -56,6 +56,22 @@ namespace Example
 			Button("languageBack", lang.transform, lang.Hide);
 			vars.languageScreen = lang;
 
+			// Settings (menu and pause), with the version text; credits. Before the HUD: a back key that opens
+			// the pause screen in the HUD's Update must not reach the screen's Update in the same frame.
+			TG_SettingsScreen set = Scr<TG_SettingsScreen>("settingScreen", canvas);
+			Fill(set, set.transform, "whiteBG purpleBGTop purpleBGBot checkerBG title soundOn soundOff tutorialOn tutorialOff languageButton creditButton loginButton logoutButton resumeButton retryButton back");
+			L(set.title, "settings");
+			set.languageScreen = lang;
+			Text version = Text("versionText", set.transform);
+			Set(version.gameObject.On<TG_VersionNumber>(), "versionText", version);
+			vars.settingScreen = set;
+			TG_CreditScreen credit = Scr<TG_CreditScreen>("creditScreen", canvas);
+			Text("creditsTitle", credit.transform, "", "credits");
+			Fill(credit, credit.transform, "objectScroll back");
+			Text("creditsText", credit.objectScroll.transform, "", "credits_text");
+			credit.speed = 50; credit.endY = 600;
+			vars.creditScreen = credit;
+
 			// Main menu bar: every element has "show"/"hide" tweens; the title's end them (5.2).
 			TG_MainMenuBar mm = Go("mainMenuBar", canvas, true).On<TG_MainMenuBar>();
 			Fill(mm, mm.transform, "title title2 heroButton settingButton moreGamesButton flagButton hostageButton fbHolderObject");
@@ -87,21 +103,6 @@ namespace Example
 			hud.sliderFuel = Add<Slider>("sliderFuel", hud.sliderFuelObject.transform);
 			hud.sliderFuelObject.SetActive(false);
 			vars.inGameMenuBar = hud;
-
-			// Settings (menu and pause), with the version text; credits.
-			TG_SettingsScreen set = Scr<TG_SettingsScreen>("settingScreen", canvas);
-			Fill(set, set.transform, "whiteBG purpleBGTop purpleBGBot checkerBG title soundOn soundOff tutorialOn tutorialOff languageButton creditButton loginButton logoutButton resumeButton retryButton back");
-			L(set.title, "settings");
-			set.languageScreen = lang;
-			Text version = Text("versionText", set.transform);
-			Set(version.gameObject.On<TG_VersionNumber>(), "versionText", version);
-			vars.settingScreen = set;
-			TG_CreditScreen credit = Scr<TG_CreditScreen>("creditScreen", canvas);
-			Text("creditsTitle", credit.transform, "", "credits");
-			Fill(credit, credit.transform, "objectScroll back");
-			Text("creditsText", credit.objectScroll.transform, "", "credits_text");
-			credit.speed = 50; credit.endY = 600;
-			vars.creditScreen = credit;
 
 			// Tutorial: the hints of its six steps (their text goes to the hero's balloon), blind and tap signs.
 			TG_TutorialScreen tut = Scr<TG_TutorialScreen>("tutorialScreen", canvas);
