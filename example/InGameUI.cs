@@ -56,22 +56,6 @@ namespace Example
 			Button("languageBack", lang.transform, lang.Hide);
 			vars.languageScreen = lang;
 
-			// Settings (menu and pause), with the version text; credits. Before the HUD: a back key that opens
-			// the pause screen in the HUD's Update must not reach the screen's Update in the same frame.
-			TG_SettingsScreen set = Scr<TG_SettingsScreen>("settingScreen", canvas);
-			Fill(set, set.transform, "whiteBG purpleBGTop purpleBGBot checkerBG title soundOn soundOff tutorialOn tutorialOff languageButton creditButton loginButton logoutButton resumeButton retryButton back");
-			L(set.title, "settings");
-			set.languageScreen = lang;
-			Text version = Text("versionText", set.transform);
-			Set(version.gameObject.On<TG_VersionNumber>(), "versionText", version);
-			vars.settingScreen = set;
-			TG_CreditScreen credit = Scr<TG_CreditScreen>("creditScreen", canvas);
-			Text("creditsTitle", credit.transform, "", "credits");
-			Fill(credit, credit.transform, "objectScroll back");
-			Text("creditsText", credit.objectScroll.transform, "", "credits_text");
-			credit.speed = 50; credit.endY = 600;
-			vars.creditScreen = credit;
-
 			// Main menu bar: every element has "show"/"hide" tweens; the title's end them (5.2).
 			TG_MainMenuBar mm = Go("mainMenuBar", canvas, true).On<TG_MainMenuBar>();
 			Fill(mm, mm.transform, "title title2 heroButton settingButton moreGamesButton flagButton hostageButton fbHolderObject");
@@ -196,6 +180,32 @@ namespace Example
 			TG_HostageSelectionScreen hostages = HostageScreen(canvas, false);
 			hostages.gameObject.SetActive(false);
 			vars.hostageSelectionScreen = hostages;
+
+			// Settings (menu and pause), with the version text; credits. Above the screens it opens over (HUD,
+			// result, rescue, hostages): their back key checks run first and leave the key to it.
+			TG_SettingsScreen set = Scr<TG_SettingsScreen>("settingScreen", canvas);
+			Fill(set, set.transform, "whiteBG purpleBGTop purpleBGBot checkerBG title soundOn soundOff tutorialOn tutorialOff languageButton creditButton loginButton logoutButton resumeButton retryButton back");
+			L(set.title, "settings");
+			set.languageScreen = lang;
+			Text version = Text("versionText", set.transform);
+			Set(version.gameObject.On<TG_VersionNumber>(), "versionText", version);
+			vars.settingScreen = set;
+			// The buttons' labels (in Unity their icons), so `look` shows which of each pair is up.
+			string[] labels = { "soundOn", "SOUND: ON", "SUARA: NYALA", "soundOff", "SOUND: OFF", "SUARA: MATI",
+				"tutorialOn", "TUTORIAL: ON", "TUTORIAL: NYALA", "tutorialOff", "TUTORIAL: OFF", "TUTORIAL: MATI",
+				"loginButton", "LOGIN", "MASUK", "logoutButton", "LOGOUT", "KELUAR", "resumeButton", "RESUME", "LANJUTKAN",
+				"retryButton", "RETRY", "ULANGI", "creditButton", "CREDITS", "KREDIT", "languageButton", "LANGUAGE", "BAHASA" };
+			for (int i = 0; i < labels.Length; i += 3)
+			{
+				Term(labels[i], labels[i + 1], labels[i + 2]);
+				Text(labels[i] + "Label", ((Button)Get(set, labels[i])).transform, "", labels[i]);
+			}
+			TG_CreditScreen credit = Scr<TG_CreditScreen>("creditScreen", canvas);
+			Text("creditsTitle", credit.transform, "", "credits");
+			Fill(credit, credit.transform, "objectScroll back");
+			Text("creditsText", credit.objectScroll.transform, "", "credits_text");
+			credit.speed = 50; credit.endY = 600;
+			vars.creditScreen = credit;
 
 			// The restart bar hides itself in Awake; nothing in the code shows it.
 			TG_ResetMenuBar reset = Go("resetMenuBar", canvas, true).On<TG_ResetMenuBar>();

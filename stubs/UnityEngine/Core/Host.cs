@@ -97,14 +97,14 @@ namespace UnityEngine
 			finally { inStep = false; }
 		}
 
+		static readonly List<MonoBehaviour> phase = new List<MonoBehaviour>();
+
+		// As Unity, a behaviour enabled during a phase joins it from the next frame.
 		static void RunPhase(Func<Methods, Action<MonoBehaviour>> pick)
 		{
-			int n = behaviours.Count;
-			for (int i = 0; i < n; i++)
-			{
-				var b = behaviours[i];
-				if (b.on && b.started && !b.destroyed) Call(b, pick(b.M));
-			}
+			phase.Clear();
+			foreach (var b in behaviours) if (b.on && b.started && !b.destroyed) phase.Add(b);
+			foreach (var b in phase) if (b.on && !b.destroyed) Call(b, pick(b.M));
 		}
 
 		static void RunInvokes()

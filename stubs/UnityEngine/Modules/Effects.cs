@@ -28,7 +28,7 @@ namespace UnityEngine
 	// Plays on real (unscaled) time: a clip plays for its length unless looping.
 	public class AudioSource : Behaviour
 	{
-		// Stand-in only: the name of every clip started by Play or PlayOneShot, in order.
+		// Stand-in only: the name of every clip heard (started by Play or PlayOneShot, not muted), in order.
 		public static List<string> played = new List<string>();
 		public AudioClip clip;
 		public bool loop, mute;
@@ -42,7 +42,7 @@ namespace UnityEngine
 			if (clip == null || !isActiveAndEnabled) return;
 			playing = true;
 			start = ModulesTick.clock;
-			played.Add(clip.name);
+			if (!mute) played.Add(clip.name);
 		}
 		public void Stop() { playing = false; oneShotsEnd = 0; }
 		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
@@ -50,7 +50,7 @@ namespace UnityEngine
 		{
 			if (clip == null || !isActiveAndEnabled) return;
 			oneShotsEnd = System.Math.Max(oneShotsEnd, ModulesTick.clock + clip.length);
-			played.Add(clip.name);
+			if (!mute) played.Add(clip.name);
 		}
 	}
 
