@@ -55,6 +55,17 @@ namespace Example
 							return "";
 						}
 					return "no active button " + arg;
+				case "swipe":
+					// A finger's drag over the open carousel by N cards (negative: back), then let go: the
+					// carousel's own code snaps to the nearest card.
+					MonoBehaviour carousel = null;
+					foreach (MonoBehaviour m in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+						if ((m is TG_ContentScroll || m is TG_ContentScrollHostage) && m.gameObject.activeInHierarchy) carousel = m;
+					if (carousel == null || carousel.transform.childCount < 2) return "no carousel";
+					Transform content = carousel.transform;
+					content.position -= new Vector3(F(arg) * (content.GetChild(1).position.x - content.GetChild(0).position.x), 0, 0);
+					Host.Step();
+					return "";
 				case "answer":
 					if (MobileNativeDialog.current == null) return "no dialog";
 					MobileNativeDialog.current.Answer(arg.ToLowerInvariant() == "yes");
@@ -69,7 +80,7 @@ namespace Example
 					Host.QuitRequested = true;
 					return "bye";
 			}
-			return "unknown command: " + w[0] + " (tap [X Y] | key NAME | click NAME | answer yes|no | wait S | look | quit)";
+			return "unknown command: " + w[0] + " (tap [X Y] | swipe N | key NAME | click NAME | answer yes|no | wait S | look | quit)";
 		}
 
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -10,14 +10,6 @@ namespace Tests
 		// Tutorial off through the settings, then a tap starts a plain run.
 		string PlainRun(string wait = "wait 2") { return Run("wait 2", "click settingButton", "click tutorialOn", "click back", "tap", wait); }
 
-		// The console only taps: the content is moved as a finger's drag would, by a share of a card,
-		// and let go (the carousel then snaps to the nearest card).
-		static void Swipe(Transform content, float cards)
-		{
-			float card = content.GetChild(1).position.x - content.GetChild(0).position.x;
-			content.position -= new Vector3(cards * card, 0, 0);
-		}
-
 		[Fact]
 		public void SettingsToggleSoundAndTutorialShowCreditsAndThePauseResumesOrRetries()
 		{
@@ -90,8 +82,7 @@ namespace Tests
 			Assert.Contains("PLAY", look);
 
 			Transform content = TG_HeroSelectionScreen.instance.contentScroll.transform;
-			Swipe(content, 0.8f);
-			look = Run("wait 1", "look");
+			look = Run("swipe 0.8", "wait 1", "look");
 			Assert.Contains("heroName: Blaze", look);
 			Assert.Contains("heroDesc: ???", look);
 			Assert.Contains("pageNumber: 2/4", look);
@@ -102,8 +93,7 @@ namespace Tests
 			Assert.True(TG_CostumeManager.instance.allCostumes[1].isLocked);
 			Assert.Contains("billing: purchase costume_c1 failed", Host.Log);
 
-			Swipe(content, -1.2f);
-			Assert.Contains("heroName: Runner", Run("wait 1", "look"));
+			Assert.Contains("heroName: Runner", Run("swipe -1.2", "wait 1", "look"));
 			Assert.Contains("scene: InGame", Run("click playButton", "wait 2", "look"));
 			Assert.StartsWith("Hero_c0", TG_PlayerManager.instance.allPlayers[0].name);
 			Assert.Empty(Host.Errors);
@@ -125,8 +115,7 @@ namespace Tests
 			Assert.Contains("heroNameText: Mayor", look);
 			Assert.Contains("rescuedText: RESCUED!", look);
 			Assert.Contains("pageNumberText: 1/2", look);
-			Swipe(TG_StaticVars.instance.hostageSelectionScreen.contentScrollHostage.transform, 1);
-			look = Run("wait 1", "look");
+			look = Run("swipe 1", "wait 1", "look");
 			Assert.Contains("heroNameText: Doctor", look);
 			Assert.DoesNotContain("RESCUED", look);
 			look = Run("click backButton", "wait 1", "look");
@@ -193,10 +182,7 @@ namespace Tests
 		[Fact]
 		public void LockedCostumeIsUnlockedOnlyWhenTheStoreSaysOwned()
 		{
-			Run("wait 2", "click heroButton", "wait 2");
-			Transform content = TG_HeroSelectionScreen.instance.contentScroll.transform;
-			Swipe(content, 2);
-			Run("wait 1", "click restoreButton", "click unlockButton");
+			Run("wait 2", "click heroButton", "wait 2", "swipe 2", "wait 1", "click restoreButton", "click unlockButton");
 			TG_Costume c2 = TG_CostumeManager.instance.allCostumes[2];
 			Assert.True(c2.isLocked);
 			try
