@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -92,6 +93,7 @@ namespace Example
 			foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 				if (t.enabled && t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text))
 					sb.AppendLine("  " + t.name + ": " + t.text.Replace("\n", " "));
+			LookRun(sb);
 			List<string> playing = new List<string>();
 			foreach (AudioSource s in UnityEngine.Object.FindObjectsOfType<AudioSource>())
 				if (s.isPlaying && s.clip != null && !s.mute) playing.Add(s.clip.name);
@@ -111,6 +113,39 @@ namespace Example
 			MobileNativeDialog d = MobileNativeDialog.current;
 			if (d != null) sb.AppendLine("dialog: " + d.title + " - " + d.message + " (answer yes|no)");
 			return sb.ToString().TrimEnd();
+		}
+
+		// During a run, what the blank art would show: the line of heroes, the fuel bar, and the sprites
+		// and playing effects in view (scenery left out; a part is named by its owner).
+		static void LookRun(StringBuilder sb)
+		{
+			TG_PlayerManager pm = TG_PlayerManager.instance;
+			TG_StaticVars v = TG_StaticVars.instance;
+			if (pm == null || v == null || !v.gameStarted || pm.allPlayers == null || pm.allPlayers.Count == 0) return;
+			List<string> heroes = new List<string>();
+			foreach (GameObject g in pm.allPlayers)
+			{
+				TG_CharacterController c = g.GetComponent<TG_CharacterController>();
+				if (g.activeSelf) heroes.Add(g.name.Replace("(Clone)", "") + (c.leader ? " leads" : " follows") + (c.grounded ? "" : ", in the air")
+					+ (c.bikeOn ? ", bike" : "") + (c.droneOn ? ", drone" : "") + (c.planeOn ? ", plane" : "") + (c.invincible ? ", blinks" : ""));
+			}
+			sb.AppendLine("heroes: " + string.Join(" | ", heroes));
+			GameObject fuel = v.inGameMenuBar.sliderFuelObject;
+			if (fuel.activeInHierarchy && fuel.GetComponent<Image>().color.a > 0) sb.AppendLine("fuel: " + Mathf.RoundToInt(v.inGameMenuBar.sliderFuel.value * 100) + "%");
+			Camera cam = Camera.main;
+			List<string> seen = new List<string>();
+			foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			{
+				Transform root = t.root;
+				if (t is RectTransform || !t.gameObject.activeInHierarchy || root == cam.transform || root == v.ForegroundParent.transform
+					|| root == v.GroundParent.transform && t.CompareTag("Untagged")) continue;
+				SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
+				ParticleSystem ps = t.GetComponent<ParticleSystem>();
+				Vector3 p = cam.WorldToViewportPoint(t.position);
+				if ((sr == null || !sr.enabled) && (ps == null || !ps.isPlaying) || p.x < 0 || p.x > 1 || p.y < 0 || p.y > 1) continue;
+				seen.Add(((t.name == "Model" || t.name == "Sprite") && t.parent != null ? t.parent.name : t.name).Replace("(Clone)", ""));
+			}
+			sb.AppendLine("in view: " + string.Join(", ", seen.GroupBy(n => n).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
 		}
 	}
 }
