@@ -3,15 +3,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// Nothing is emitted; playing lasts until Stop.
+	// Nothing is emitted; while its object is active it plays from Play (or, with playOnAwake, from the start) until Stop.
 	public class ParticleSystem : Component
 	{
-		bool playing;
-		public bool isPlaying => playing;
+		public bool playOnAwake = true;
+		bool playing, stopped;
+		public bool isPlaying => gameObject.activeInHierarchy && (playing || playOnAwake && !stopped);
 		public void Play() => Play(true);
-		public void Play(bool withChildren) { foreach (var p in Family(withChildren)) p.playing = true; }
+		public void Play(bool withChildren) { foreach (var p in Family(withChildren)) { p.playing = true; p.stopped = false; } }
 		public void Stop() => Stop(true);
-		public void Stop(bool withChildren) { foreach (var p in Family(withChildren)) p.playing = false; }
+		public void Stop(bool withChildren) { foreach (var p in Family(withChildren)) { p.playing = false; p.stopped = true; } }
 		ParticleSystem[] Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
 	}
 
