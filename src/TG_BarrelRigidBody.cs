@@ -58,13 +58,7 @@ public class TG_BarrelRigidBody : MonoBehaviour
 
 	public void GotHit()
 	{
-		Vector3 vel = new Vector3(Random.Range(5, 10), Random.Range(20, 30), Random.Range(-10, 10));
-		if (vel.z >= -1 && vel.z <= 1)
-		{
-			vel.z = Random.Range(0, 2) == 0 ? 8 : -8;
-		}
-		rigidBody.velocity = vel;
-		rigidBody.AddTorque(new Vector3(Random.Range(-1000f, 1000f), Random.Range(-1000f, 1000f), Random.Range(-1000f, 1000f)), ForceMode.Impulse);
+		TG_EnemyController.KnockAway(rigidBody);
 		dead = true;
 
 		TG_StaticVars.instance.PlayCrashParticleSystem(transform.position);

@@ -114,10 +114,11 @@ public class TG_EnemyController : MonoBehaviour
 		barrel.GetComponent<TG_BarrelRigidBody>().Throw(throwVelocity);
 	}
 
-	public void GotHit()
+	/// <summary>
+	/// Sends a hit body flying up and away, spinning, as TG_ObstacleController.GotHit does; barrels too.
+	/// </summary>
+	public static void KnockAway(Rigidbody rigidBody)
 	{
-		// Knocked away as TG_ObstacleController.GotHit does.
-		rigidBody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
 		Vector3 vel = new Vector3(Random.Range(5, 10), Random.Range(20, 30), Random.Range(-10, 10));
 		if (vel.z >= -1 && vel.z <= 1)
 		{
@@ -125,6 +126,12 @@ public class TG_EnemyController : MonoBehaviour
 		}
 		rigidBody.velocity = vel;
 		rigidBody.AddTorque(new Vector3(Random.Range(-1000f, 1000f), Random.Range(-1000f, 1000f), Random.Range(-1000f, 1000f)), ForceMode.Impulse);
+	}
+
+	public void GotHit()
+	{
+		rigidBody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
+		KnockAway(rigidBody);
 		dead = true;
 		deadCounter = 0;
 
