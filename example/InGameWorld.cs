@@ -36,7 +36,8 @@ namespace Example
 			theme.groundPrefabs = new List<TG_BuildingParts> { Parts(0), Parts(1) };
 			theme.fencePrefabs = L(Spr("Fence", 2, 1));
 			theme.bgObjectPrefabs = L(Spr("AirCon", 1.5f, 1, 0.5f), Spr("Antenna", 0.5f, 3, 1.5f));
-			theme.obstaclePrefabs = L(Obstacle("Crate", 1.2f, 1.2f, true), Obstacle("Vent", 2, 1, true));
+			// The tutorial's crate is low enough for the jump that closes its hint, 2.5 units before it.
+			theme.obstaclePrefabs = L(Obstacle("Crate", 1.2f, 1, true), Obstacle("Vent", 2, 1, true));
 			theme.cloudPrefabs = L(Cloud("Cloud0", 6, 2), Cloud("Cloud1", 4, 1.5f));
 			theme.foregroundPrefabs = L(Spr("Crane", 8, 6), Spr("Pole", 4, 8, 1));
 			theme.building0ParallaxPrefab = L(Spr("Near0", 10, 8, -1), Spr("Near1", 8, 10));

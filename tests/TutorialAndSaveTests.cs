@@ -25,7 +25,7 @@ namespace Tests
 		[Fact]
 		public void TutorialHintsShowAtTheirMarkersWithTimePausedUntilTappedThroughThenItTurnsOff()
 		{
-			Run("wait 2", "tap");
+			Run("wait 4", "tap"); // 4 s on the menu: the obstacle hint opens 2.4 units before the crate, where a taller crate was hit
 			TG_StaticVars v = TG_StaticVars.instance;
 			var hints = new List<string>();
 			var steps = new List<int>();
@@ -46,8 +46,9 @@ namespace Tests
 				if (step == 5) Assert.True(leader.grounded); // landed
 				// Time stays paused while the hints are read and tapped through.
 				float time = Time.time;
-				while (Time.timeScale == 0)
+				for (int taps = 0; Time.timeScale == 0; taps++)
 				{
+					Assert.InRange(taps, 0, 10); // no hint that taps can't close
 					string look = Run("wait 0.7", "look"); // typed out
 					if (Balloon(look) != hints.LastOrDefault()) hints.Add(Balloon(look));
 					Assert.Equal(time, Time.time);
