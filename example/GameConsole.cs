@@ -132,8 +132,14 @@ namespace Example
 			sb.AppendLine("heroes: " + string.Join(" | ", heroes));
 			GameObject fuel = v.inGameMenuBar.sliderFuelObject;
 			if (fuel.activeInHierarchy && fuel.GetComponent<Image>().color.a > 0) sb.AppendLine("fuel: " + Mathf.RoundToInt(v.inGameMenuBar.sliderFuel.value * 100) + "%");
+			// Where things are, in world units from the leader's feet: x ahead, y up; and where its roof ends.
+			TG_CharacterController lead = pm.mainCharControl;
+			Vector3 feet = lead.groundDetector.transform.position;
+			RaycastHit hit;
+			sb.AppendLine("roof: " + (Physics.Raycast(lead.transform.position, Vector3.down, out hit, 200, v.layerMaskGround)
+				? "ends " + Offset(hit.collider.bounds.max.x - feet.x) + " ahead" : "none, a gap is under the leader"));
 			Camera cam = Camera.main;
-			List<string> seen = new List<string>();
+			List<(float, string)> seen = new List<(float, string)>();
 			foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
 			{
 				Transform root = t.root;
@@ -143,9 +149,13 @@ namespace Example
 				ParticleSystem ps = t.GetComponent<ParticleSystem>();
 				Vector3 p = cam.WorldToViewportPoint(t.position);
 				if ((sr == null || !sr.enabled) && (ps == null || !ps.isPlaying) || p.x < 0 || p.x > 1 || p.y < 0 || p.y > 1) continue;
-				seen.Add(((t.name == "Model" || t.name == "Sprite") && t.parent != null ? t.parent.name : t.name).Replace("(Clone)", ""));
+				string name = ((t.name == "Model" || t.name == "Sprite") && t.parent != null ? t.parent.name : t.name).Replace("(Clone)", "");
+				Vector3 d = t.position - feet;
+				seen.Add((d.x, name + " " + Offset(d.x) + "/" + Offset(d.y)));
 			}
-			sb.AppendLine("in view: " + string.Join(", ", seen.GroupBy(n => n).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
+			sb.AppendLine("in view: " + string.Join(", ", seen.OrderBy(s => s.Item1).Select(s => s.Item2)));
 		}
+
+		static string Offset(float f) { return (f <= -0.05f ? "-" : "+") + Mathf.Abs(f).ToString("0.0", CultureInfo.InvariantCulture); }
 	}
 }

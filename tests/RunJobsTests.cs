@@ -81,7 +81,7 @@ namespace Tests
 
 		static string Line(string look, string key) { return look.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(key))?.Substring(key.Length).Trim() ?? ""; }
 		static string Sounds(string look) { return Line(look, "sounds since last look:"); }
-		static List<string> InView(string look) { return Line(look, "in view:").Split(", ").Select(n => n.Split(" x")[0]).ToList(); }
+		static List<string> InView(string look) { return Line(look, "in view:").Split(", ").Select(n => n.Split(" ")[0]).ToList(); }
 
 		[Fact]
 		public void Jump_TapJumpsASecondTapInTheAirDoubleJumpsAThirdDoesNothingAndLandingResets()
@@ -141,9 +141,12 @@ namespace Tests
 		public void Enemy_InReachIsPunchedAwayAndCountedAndAtTheTargetANewHeroJoinsUpToTheCap()
 		{
 			Unlock("c1");
-			Assert.Contains("enemyValue: 0/5", StartRun());
+			string look = StartRun();
+			Assert.Contains("enemyValue: 0/5", look);
+			Assert.Matches(@"roof: ends \+\d+\.\d ahead", look);
 			TG_EnemyController enemy = EnemyAhead();
-			string look = Run("wait 0.5", "look");
+			Assert.Contains("Enemy +5.0/+1.3", Run("look")); // ahead of the leader's feet, and up
+			look = Run("wait 0.5", "look");
 			Assert.Contains("punch", Sounds(look));
 			Assert.Contains("enemyValue: 1/5", look);
 			Assert.False(enemy.canHit);
