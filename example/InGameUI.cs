@@ -207,9 +207,8 @@ namespace Example
 			credit.speed = 50; credit.endY = 600;
 			vars.creditScreen = credit;
 
-			// The restart bar hides itself in Awake; nothing in the code shows it.
-			TG_ResetMenuBar reset = Go("resetMenuBar", canvas, true).On<TG_ResetMenuBar>();
-			Button("restartButton", reset.transform, reset.RestartGame);
+			// The restart bar hides itself in Awake; nothing in the code shows it, so it holds no button.
+			Go("resetMenuBar", canvas, true).On<TG_ResetMenuBar>();
 		}
 
 		// Challenges: the screen's fadeIn starts the bars; item i's headOut / next item i's headIn put them back (5.2).

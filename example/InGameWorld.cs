@@ -14,7 +14,6 @@ namespace Example
 
 		public static TG_StaticVars Build()
 		{
-			LayerMask.SetLayerName(GroundLayer, "Ground");
 			LayerMask ground = 1 << GroundLayer;
 			prefabs = PrefabRoot("WorldPrefabs");
 

@@ -63,7 +63,7 @@ namespace Example
 			Kept<TG_Appflyer>("AppsFlyer");
 			TG_FacebookController fb = Kept<TG_FacebookController>("FacebookController");
 			fb.shareURL = "https://example.invalid/runner";
-			fb.shareTitle = "Rooftop runner";
+			fb.shareTitle = "Runner game";
 
 			// The fade over every scene change; its Start loads InGame.
 			Image fade = Image("Transition", null);

@@ -43,7 +43,7 @@ namespace Tests
 		static int Shown(string look, string name) { return int.Parse(Regex.Match(look, name + @": (\d+)").Groups[1].Value); }
 
 		[Fact]
-		public void LastHeroLostOpensChallengesThatCountUpPayAndAreReplacedAndSkipStartsTheTimer()
+		public void LastHeroLostOpensChallengesThatCountUpPayOnceAndAreReplacedAndSkipStartsTheTimer()
 		{
 			TG_Challenge run = null;
 			int slot = 0, start = 0, wallet = 0;
@@ -62,6 +62,13 @@ namespace Tests
 			TG_Challenge next = Challenges.currentChallenges[slot];
 			Assert.NotSame(run, next);
 			Assert.Contains("title: " + next.description, look);
+			// To the results (which saves it completed and in no slot) and back: the bars again, nothing more paid.
+			Run("click nextButton", "wait 2", "click backButton", "wait 5");
+			TG_GameData saved = TG_DataFunction.instance.gameData;
+			Assert.True(saved.challenges.Find(c => c.id == run.id).completed);
+			Assert.DoesNotContain(run.id, saved.currentChallengesID);
+			Assert.True(Vars.challengesScreen.gameObject.activeInHierarchy);
+			Assert.Equal(wallet + run.bonusCoin, Stat.coinWallet);
 
 			// Skip (the last item's button): a new challenge there, and the 24 h timer.
 			TG_Challenge skipped = Challenges.currentChallenges[2];
@@ -70,34 +77,6 @@ namespace Tests
 			Assert.InRange(TG_DataFunction.instance.gameData.skipTime, 86399f, 86400f);
 			Assert.Contains("SkipAvailable: Skip available in 23:59:5", Run("wait 3", "look"));
 			Assert.Empty(Host.Errors);
-		}
-
-		[Fact]
-		public void ACompletedChallengePaysItsBonusOnceAndStaysOutOfTheSlots()
-		{
-			TG_Challenge run = null;
-			int wallet = 0;
-			EndRun(() =>
-			{
-				run = Array.Find(Challenges.currentChallenges, c => c.statistic == TG_Challenge.Statistic.Distance);
-				run.currentCounter = run.nextCounter - 1;
-				wallet = Stat.coinWallet;
-			});
-			Run("wait 5");
-			Assert.Equal(wallet + run.bonusCoin, Stat.coinWallet);
-			// To the results and back: the screen shows the bars again, pays nothing more.
-			Run("click nextButton", "wait 2", "click backButton", "wait 5");
-			Assert.True(Vars.challengesScreen.gameObject.activeInHierarchy);
-			Assert.Equal(wallet + run.bonusCoin, Stat.coinWallet);
-
-			// Saved completed; restarted, it is in no slot, so no later screen counts it.
-			string id = run.id;
-			Start();
-			Run("wait 2");
-			TG_Challenge loaded = Challenges.FindChallengeByID(id);
-			Assert.True(loaded.completed);
-			Assert.DoesNotContain(loaded, Challenges.currentChallenges);
-			Assert.Equal(wallet + run.bonusCoin, Stat.coinWallet);
 		}
 
 		[Fact]
@@ -212,33 +191,23 @@ namespace Tests
 		}
 
 		[Fact]
-		public void GatchaTakesThePriceAndShowsAndUnlocksARandomCostume()
-		{
-			Results();
-			Stat.coinWallet = 250;
-			int price = Vars.gatchaScreen.price;
-			Run("wait 0.1", "click gatchaButton", "click more");
-			Assert.Equal(250 - price, Stat.coinWallet);
-			string look = Run("wait 3", "look");
-			TG_Costume drawn = TG_CostumeManager.instance.gathacableCostumes.Find(c => look.Contains("heroName: " + c.name));
-			Assert.NotNull(drawn);
-			Assert.Contains("title: YOU GOT", look);
-			Assert.False(drawn.isLocked);
-			Assert.Empty(Host.Errors);
-		}
-
-		[Fact]
-		public void GatchaIsOfferedOnlyWhileTheWalletHoldsThePrice()
+		public void GatchaIsOfferedOnlyWhileTheWalletHoldsThePriceTakesItAndShowsAndUnlocksARandomCostume()
 		{
 			Results();
 			int price = Vars.gatchaScreen.price;
 			Stat.coinWallet = price - 1;
 			Assert.Equal("no active button gatchaButton", Run("wait 0.1", "click gatchaButton"));
 			Stat.coinWallet = price;
-			Run("wait 0.1", "click gatchaButton", "click more", "wait 3");
+			Run("wait 0.1", "click gatchaButton", "click more");
 			Assert.Equal(0, Stat.coinWallet);
+			string look = Run("wait 3", "look");
+			TG_Costume drawn = TG_CostumeManager.instance.gathacableCostumes.Find(c => look.Contains("heroName: " + c.name));
+			Assert.NotNull(drawn);
+			Assert.Contains("title: YOU GOT", look);
+			Assert.False(drawn.isLocked);
 			Assert.Equal("no active button more", Run("click more"));
 			Assert.Equal("no active button gatchaButton", Run("click back", "click gatchaButton"));
+			Assert.Empty(Host.Errors);
 		}
 
 		[Fact]

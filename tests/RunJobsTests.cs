@@ -203,7 +203,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Obstacle_HittingAFollowerOnlyMakesItBlink()
+		public void Obstacle_HittingAFollowerOnlyMakesItBlinkAndABarrelKnocksTheLeaderOut()
 		{
 			Unlock("c1");
 			StartRun();
@@ -220,11 +220,19 @@ namespace Tests
 			Assert.Same(leader, Leader);
 			Assert.False(leader.invincible);
 			Assert.Equal(2, Players.allPlayers.Count);
+			// The barrel an enemy ahead throws at once knocks the jumping leader out; the follower leads.
+			Run("tap");
+			EnemyAhead();
+			look = Run("wait 1", "look");
+			Assert.StartsWith("jump, die, hitObstacle", Sounds(look));
+			Assert.True(leader.dead);
+			Assert.False(Object.FindObjectsOfType<TG_BarrelRigidBody>().Single().canHit);
+			Assert.Contains("heroes: Hero_c1 leads", look);
 			Assert.Empty(Host.Errors);
 		}
 
 		[Fact]
-		public void PowerUp_PausesOnItsPanelAndItsButtonGivesThePlaneWithTheFuelBarAndLaidCoins()
+		public void PowerUp_PausesOnItsPanelAndItsButtonGivesThePlaneWithTheFuelBarLaidCoinsAndHalfRateFuel()
 		{
 			StartRun();
 			int coinsBefore = Object.FindObjectsOfType<TG_Coin>().Length;
@@ -237,15 +245,8 @@ namespace Tests
 			Assert.Contains("heroes: Hero_c0 leads, in the air, plane", look);
 			Assert.Contains("fuel: 95%", look);
 			Assert.True(Object.FindObjectsOfType<TG_Coin>().Length > coinsBefore + 50);
-			Assert.Empty(Host.Errors);
-		}
-
-		[Fact]
-		public void Plane_FuelDrainsAtHalfRateAndEachFlapUsesHalfASecond()
-		{
-			StartRun();
-			PickUpPowerUp(2);
-			Run("click powerUpButton", "wait 2");
+			// The fuel drains at half rate and each flap uses half a second.
+			Run("wait 1");
 			Assert.InRange(Players.powerUpTimeCounter, 0.99f, 1.01f);
 			Assert.InRange(TG_StaticVars.instance.inGameMenuBar.sliderFuel.value, 0.899f, 0.901f);
 			float before = Players.powerUpTimeCounter;

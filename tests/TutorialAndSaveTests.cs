@@ -83,7 +83,8 @@ namespace Tests
 			TG_GameData data = TG_DataFunction.instance.gameData;
 			float gift = data.giftTime, skip = data.skipTime;
 			Assert.True(gift > 3 * 3600 && skip > 23 * 3600);
-			data.lastDate = data.lastDate.AddHours(-1);
+			DateTime saved = data.lastDate;
+			data.lastDate = saved.AddHours(-1);
 			WriteSave(TG_SaveLoad.savedGames);
 
 			Start();
@@ -95,10 +96,11 @@ namespace Tests
 			Assert.Equal(best, TG_Statistic.instance.distanceBest);
 			Assert.Equal(unlocked, TG_CostumeManager.instance.allCostumes.Where(c => !c.isLocked).Select(c => c.id));
 			Assert.Equal(current, TG_ChallengeManager.instance.currentChallenges.Select(c => c.id + ":" + c.currentCounter));
-			// The hour away, and the 2 s played since the load.
+			// The hour away, the real seconds since that save, and the 2 s played since the load.
+			float late = (float)(DateTime.Now - saved).TotalSeconds;
 			data = TG_DataFunction.instance.gameData;
-			Assert.InRange(data.giftTime, gift - 3603, gift - 3601);
-			Assert.InRange(data.skipTime, skip - 3603, skip - 3601);
+			Assert.InRange(data.giftTime, gift - 3603 - late, gift - 3601);
+			Assert.InRange(data.skipTime, skip - 3603 - late, skip - 3601);
 			// Counting down in play, they stop at zero.
 			data.giftTime = data.skipTime = 0.5f;
 			Run("wait 1");

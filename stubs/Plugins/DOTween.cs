@@ -233,12 +233,10 @@ namespace DG.Tweening
 		public int loops = 1;
 		public LoopType loopType;
 		public Ease easeType = Ease.OutQuad;
-		public bool isIndependentUpdate, autoPlay;
+		public bool isIndependentUpdate;
 		public UnityEvent onComplete = new UnityEvent();
 		[NonSerialized] Tweener tween;
 		[NonSerialized] Vector3 startValue;
-
-		void Start() { if (autoPlay) DOPlay(); }
 
 		Vector3 Get()
 		{

@@ -39,7 +39,6 @@ public static class UM_GameServiceManager
 	/// <summary>Stand-in only: a test allows sign-in; refused otherwise.</summary>
 	public static bool AllowSignIn;
 	public static bool IsConnected { get; private set; }
-	public static readonly List<string> submitted = new List<string>();
 
 	public static bool Connect(bool askedByPlayer)
 	{
@@ -57,7 +56,6 @@ public static class UM_GameServiceManager
 	static bool Submit(string what)
 	{
 		if (!IsConnected) return false;
-		submitted.Add(what);
 		Host.Log.Add("game services: " + what);
 		return true;
 	}
@@ -68,7 +66,6 @@ public static class FB
 	/// <summary>Stand-in only: a test allows login; refused otherwise.</summary>
 	public static bool AllowLogin;
 	public static bool IsLoggedIn { get; private set; }
-	public static readonly List<string> shared = new List<string>();
 
 	public static bool LogIn()
 	{
@@ -80,7 +77,6 @@ public static class FB
 	public static bool ShareLink(string url, string title)
 	{
 		if (!IsLoggedIn) return false;
-		shared.Add(title + " " + url);
 		Host.Log.Add("facebook: shared " + title + " " + url);
 		return true;
 	}

@@ -12,10 +12,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Host.Timer { b = this, method = methodName, due = Time.time + time, rate = repeatRate });
-		public void CancelInvoke() => Host.invokes.RemoveAll(e => ReferenceEquals(e.b, this));
-		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(e => ReferenceEquals(e.b, this) && e.method == methodName);
-		public bool IsInvoking() => Host.invokes.Exists(e => ReferenceEquals(e.b, this));
-		public bool IsInvoking(string methodName) => Host.invokes.Exists(e => ReferenceEquals(e.b, this) && e.method == methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -32,7 +28,6 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopCoroutine(IEnumerator routine) { foreach (var c in Host.coroutines) if (ReferenceEquals(c.owner, this) && c.stack.Contains(routine)) c.done = true; }
-		public void StopAllCoroutines() { foreach (var c in Host.coroutines) if (ReferenceEquals(c.owner, this)) c.done = true; }
 
 		public static void print(object message) => Debug.Log(message);
 	}

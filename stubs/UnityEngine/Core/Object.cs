@@ -23,7 +23,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Host.QueueDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Host.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			var go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -36,7 +35,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Instantiate(original, null, true, position, rotation);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Cloner.Instantiate(original, parent, true, position, rotation);
 
-		public static T FindObjectOfType<T>() where T : Object { var a = FindObjectsOfType<T>(); return a.Length > 0 ? a[0] : null; }
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			var r = new List<T>();

@@ -19,15 +19,8 @@ namespace UnityEngine
 		public bool useGravity = true, isKinematic;
 		public float mass = 1;
 		public RigidbodyConstraints constraints;
-		internal Vector3 accel;
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			if (mode == ForceMode.Force) accel += force / mass;
-			else if (mode == ForceMode.Acceleration) accel += force;
-			else velocity += mode == ForceMode.Impulse ? force / mass : force;
-		}
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
 		{
 			float dt = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.deltaTime : 1;
@@ -82,22 +75,10 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		// Layer names (the project's tag manager): Unity's built-in ones; scenes name their own with SetLayerName.
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
-			"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
 		int mask;
 		public int value { get => mask; set => mask = value; }
 		public static implicit operator int(LayerMask m) => m.mask;
 		public static implicit operator LayerMask(int v) => new LayerMask { mask = v };
-		public static void SetLayerName(int layer, string name) => names[layer] = name;
-		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] : "";
-		public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : System.Array.IndexOf(names, name);
-		public static int GetMask(params string[] layerNames)
-		{
-			int m = 0;
-			foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-			return m;
-		}
 	}
 
 	public static class Physics
@@ -135,8 +116,7 @@ namespace UnityEngine
 			foreach (var rb in Object.FindObjectsOfType<Rigidbody>())
 			{
 				if (rb.isKinematic) continue;
-				Vector3 v = rb.velocity + (rb.accel + (rb.useGravity ? gravity : Vector3.zero)) * dt;
-				rb.accel = Vector3.zero;
+				Vector3 v = rb.velocity + (rb.useGravity ? gravity : Vector3.zero) * dt;
 				var k = rb.constraints;
 				if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
 				if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;

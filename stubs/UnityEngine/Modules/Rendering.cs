@@ -158,7 +158,5 @@ namespace UnityEngine
 		}
 		public void SetTextureScale(string name, Vector2 value) => scales[name] = value;
 		public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
-		public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out var v) ? v : new Vector2(1, 1);
-		public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out var v) ? v : new Vector2(0, 0);
 	}
 }
