@@ -139,7 +139,7 @@ namespace Example
 			sb.AppendLine("roof: " + (Physics.Raycast(lead.transform.position, Vector3.down, out hit, 200, v.layerMaskGround)
 				? "ends " + Offset(hit.collider.bounds.max.x - feet.x) + " ahead" : "none, a gap is under the leader"));
 			Camera cam = Camera.main;
-			List<(float, string)> seen = new List<(float, string)>();
+			List<(float ahead, string text)> seen = new List<(float ahead, string text)>();
 			foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
 			{
 				Transform root = t.root;
@@ -153,7 +153,7 @@ namespace Example
 				Vector3 d = t.position - feet;
 				seen.Add((d.x, name + " " + Offset(d.x) + "/" + Offset(d.y)));
 			}
-			sb.AppendLine("in view: " + string.Join(", ", seen.OrderBy(s => s.Item1).Select(s => s.Item2)));
+			sb.AppendLine("in view: " + string.Join(", ", seen.OrderBy(s => s.ahead).Select(s => s.text)));
 		}
 
 		static string Offset(float f) { return (f <= -0.05f ? "-" : "+") + Mathf.Abs(f).ToString("0.0", CultureInfo.InvariantCulture); }
