@@ -32,6 +32,6 @@ public class AutoTileTexture : MonoBehaviour
         float objectY = this.transform.lossyScale.y;
         Vector2 scale = new Vector2(objectX * scaleX , objectY * scaleY);
         r.material.SetTextureScale("_MainTex", scale);
-        r.material.SetTextureOffset("_MainTex", scale);
+        r.material.SetTextureOffset("_MainTex", Vector2.zero);
     }
 }

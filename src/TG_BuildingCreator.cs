@@ -580,11 +580,11 @@ public class TG_BuildingCreator : MonoBehaviour
 
 		//calculate how many pieces are needed to reach the bottom of the screen
 		float height = currBuilding.transform.position.y - groundMin.y;
-		float pieceHeight = sideLeft.GetComponent<MeshRenderer>().bounds.size.y;
 
 		Vector3 scale = sideLeft.transform.localScale;
 		scale.Set(1f, 1f, 1f);
 		sideLeft.transform.localScale = scale;
+		float pieceHeight = sideLeft.GetComponent<MeshRenderer>().bounds.size.y;
 
 		// Rounding up means the wall reaches at least the screen bottom. For example, a drop of 7
 		// with a piece height of 2 gives 4 pieces.
@@ -672,11 +672,11 @@ public class TG_BuildingCreator : MonoBehaviour
 
 		//calculate how many pieces are needed to reach the bottom of the screen
 		float height = currBuilding.transform.position.y - groundMin.y;
-		float pieceHeight = sideRight.GetComponent<MeshRenderer>().bounds.size.y;
 
 		Vector3 scale = sideRight.transform.localScale;
 		scale.Set(1f, 1f, 1f);
 		sideRight.transform.localScale = scale;
+		float pieceHeight = sideRight.GetComponent<MeshRenderer>().bounds.size.y;
 
 		scale.y = Mathf.Ceil(height / pieceHeight);
 		scale.x = sideRightTop.transform.localScale.x;

@@ -436,7 +436,8 @@ public class TG_BuildingTopCreator : MonoBehaviour
                 wallCopy.transform.localScale = temp;
             }
 
-            if (i == totalCopies - 1)
+            // A single copy stays where it starts.
+            if (i > 0 && i == totalCopies - 1)
             {
                 x += totalCopiesSize * 0.5f;
                 x += wallCopy.GetComponentInChildren<MeshRenderer>().bounds.size.x * 0.5f;

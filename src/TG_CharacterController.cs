@@ -378,7 +378,10 @@ public class TG_CharacterController : MonoBehaviour {
 				}
 				else
 				{
-					Invoke ("BackToPlace", 1.5f);
+					// Scheduled once, though the follower stays below the limit for many frames.
+					if (!IsInvoking ("BackToPlace")) {
+						Invoke ("BackToPlace", 1.5f);
+					}
 				}
 			}
 			else
@@ -759,7 +762,7 @@ public class TG_CharacterController : MonoBehaviour {
 	{
 		for (int i = 0; i < Input.touchCount; ++i) {
 			if (Input.GetTouch(i).phase == TouchPhase.Began) {
-				if (EventSystem.current.IsPointerOverGameObject ()) {
+				if (EventSystem.current.IsPointerOverGameObject (Input.GetTouch (i).fingerId)) {
 					return;
 				}
 
@@ -769,12 +772,9 @@ public class TG_CharacterController : MonoBehaviour {
 					}
 
 					if (Input.GetTouch (i).position.x <= Screen.width * 0.5f) {
-						// jumpCounter and jumpTimes are also increased inside Jump, so this path
-						// counts each jump twice.
+						// Jump itself counts the jump.
 						if (grounded == true || jumpCounter < jumpMaxNum ) {
 							Jump ();
-							TG_Statistic.instance.jumpTimes++;
-							jumpCounter++;
 						}
 					} else {
 						Attack ();
@@ -791,8 +791,6 @@ public class TG_CharacterController : MonoBehaviour {
 		if (grounded == true || jumpCounter < jumpMaxNum)
 		{
 			Jump();
-			jumpCounter++;
-			TG_Statistic.instance.jumpTimes++;
 		}
 	}
 
@@ -981,7 +979,7 @@ public class TG_CharacterController : MonoBehaviour {
 			{
 				FlyOn();
 			}
-			else if (whoToFollowController.flyOn == false && flyOn == false)
+			else if (whoToFollowController.flyOn == false && flyOn == true)
 			{
 				FlyOff();
 			}

@@ -14,7 +14,8 @@ public class TG_CreateForeground : TG_CreateAnotherOnTheEnd
         if (transform.childCount > 0)
         {
             GameObject lastChild = transform.GetChild(transform.childCount - 1).gameObject;
-            float lastChildWidth = lastChild.GetComponent<SpriteRenderer>().bounds.size.x;
+            // Read from the sprite, since a piece hidden as a gap has empty renderer bounds.
+            float lastChildWidth = lastChild.GetComponent<SpriteRenderer>().sprite.bounds.size.x * lastChild.transform.lossyScale.x;
             Vector3 newPosition = lastChild.transform.position;
             newPosition.x += lastChildWidth;
 

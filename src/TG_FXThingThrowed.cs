@@ -67,9 +67,7 @@ public class TG_FXThingThrowed : MonoBehaviour
             }
 
             canCreate = false;
-            // The float overload includes the upper end, so the delay can reach maxDelay + 1
-            // seconds.
-            delay = UnityEngine.Random.Range(minDelay, maxDelay + 1);
+            delay = UnityEngine.Random.Range(minDelay, maxDelay);
             delayCounter = 0;
         }
     }

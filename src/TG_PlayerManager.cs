@@ -339,7 +339,8 @@ public class TG_PlayerManager : MonoBehaviour
         GameObject go = CreatePlayer(lastCostumePicked);
         Transform charTransform = go.transform;
         // Placed 1.5 units behind the last follower in the line.
-        Transform mainChar = allPlayers[allPlayers.Count - 1].transform;
+        // CreatePlayer has already added the new hero at the end of the list.
+        Transform mainChar = allPlayers[allPlayers.Count - 2].transform;
         Vector3 pos = mainChar.position;
         pos.x -= 1.5f;
         charTransform.position = pos;

@@ -121,6 +121,10 @@ namespace Tests
 			leaderJumps.Add(Leader.jumpPosX.Last());
 			Run("wait 1");
 			Assert.Equal(leaderJumps, follower.jumpPosX);
+			// A follower fallen out of the level is put back once, then runs and jumps on its own again.
+			follower.transform.position = new Vector3(Leader.transform.position.x - 1.5f, -50, 0);
+			Run("wait 1.6", "tap", "wait 0.1");
+			Assert.True(follower.transform.position.y < Leader.transform.position.y - 0.3f);
 			Assert.Empty(Host.Errors);
 		}
 
@@ -234,6 +238,7 @@ namespace Tests
 		[Fact]
 		public void PowerUp_PausesOnItsPanelAndItsButtonGivesThePlaneWithTheFuelBarLaidCoinsAndHalfRateFuel()
 		{
+			Unlock("c1");
 			StartRun();
 			int coinsBefore = Object.FindObjectsOfType<TG_Coin>().Length;
 			string look = PickUpPowerUp(2);
@@ -252,6 +257,10 @@ namespace Tests
 			float before = Players.powerUpTimeCounter;
 			Run("tap");
 			Assert.InRange(Players.powerUpTimeCounter - before, 0.5f, 0.52f);
+			// A hero joining in flight comes in 1.5 units behind the last of the line.
+			Players.PickRandomCostume();
+			TG_StaticVars.instance.CreateNewHero();
+			Assert.Equal(Leader.transform.position - new Vector3(1.5f, 0, 0), Players.allPlayers[1].transform.position);
 			Assert.Empty(Host.Errors);
 		}
 

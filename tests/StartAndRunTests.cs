@@ -33,6 +33,13 @@ namespace Tests
 
 			Assert.Contains("CHALLENGES", Run("wait 60", "look"));
 			Assert.Contains(TG_ObjectPooler.instance.pooler.Keys, k => k.StartsWith("Building_"));
+			// Walls of parts taken again from the pool still reach as low as the front.
+			foreach (Transform building in vars.GroundParent.transform)
+			{
+				Renderer[] parts = building.GetComponentsInChildren<MeshRenderer>();
+				float front = parts.Where(r => r.name.StartsWith("FrontMid")).Select(r => r.bounds.min.y).DefaultIfEmpty(float.MaxValue).Min();
+				Assert.All(parts.Where(r => r.name.StartsWith("SideLeft") || r.name.StartsWith("SideRight")), r => Assert.True(r.bounds.min.y <= front + 0.01f));
+			}
 			Assert.Empty(Host.Errors);
 		}
 	}

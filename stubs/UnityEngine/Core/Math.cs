@@ -9,6 +9,7 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public static Vector2 zero => new Vector2(0, 0);
 		public void Set(float x, float y) { this.x = x; this.y = y; }
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 		public float sqrMagnitude => x * x + y * y;

@@ -12,6 +12,7 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Host.Timer { b = this, method = methodName, due = Time.time + time, rate = repeatRate });
+		public bool IsInvoking(string methodName) => Host.invokes.Exists(t => ReferenceEquals(t.b, this) && t.method == methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
