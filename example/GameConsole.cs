@@ -64,8 +64,10 @@ namespace Example
 						if ((m is TG_ContentScroll || m is TG_ContentScrollHostage) && m.gameObject.activeInHierarchy) carousel = m;
 					if (carousel == null || carousel.transform.childCount < 2) return "no carousel";
 					Transform content = carousel.transform;
+					Host.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f), true);
+					Host.Step(); // the finger goes down
 					content.position -= new Vector3(F(arg) * (content.GetChild(1).position.x - content.GetChild(0).position.x), 0, 0);
-					Host.Step();
+					Host.Step(); // and lifts
 					return "";
 				case "answer":
 					if (MobileNativeDialog.current == null) return "no dialog";

@@ -357,8 +357,9 @@ public class TG_ContentScroll : MonoBehaviour {
 		else
 		{
 			// Any fresh drag or fast fling cancels a running snap tween so that it does not fight
-			// the ScrollRect.
+			// the ScrollRect, and lets the card snap again once it is let go.
 			rectTransform.DOKill();
+			animIndex = -1;
 		}
 	}
 

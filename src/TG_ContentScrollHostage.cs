@@ -264,6 +264,7 @@ public class TG_ContentScrollHostage : MonoBehaviour {
 		else
 		{
 			rectTransform.DOKill();
+			animIndex = -1;
 		}
 	}
 

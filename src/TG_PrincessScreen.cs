@@ -66,8 +66,9 @@ public class TG_PrincessScreen : MonoBehaviour
 			showHero = false;
 
 		selectedHostage.isLocked = false;
-		// The list accepts duplicates: a random, already unlocked hostage is added again.
-		TG_HostageManager.instance.unlockedHostages.Add (selectedHostage);
+		// A random, already unlocked hostage is in the list already.
+		if (!TG_HostageManager.instance.unlockedHostages.Contains (selectedHostage))
+			TG_HostageManager.instance.unlockedHostages.Add (selectedHostage);
 
 		coinText.text = "" + TG_Statistic.instance.coinWallet;
 		whiteImage = white.GetComponent<Image> ();
@@ -225,7 +226,9 @@ public class TG_PrincessScreen : MonoBehaviour
 			whiteImage.color = color;
 			white.SetActive (true);
 			// The screen flashes to white over 0.2 s and the bonus is swapped in under the flash,
-			// so the change is hidden.
+			// so the change is hidden. A tap again during the flash replaces it, so the bonus is
+			// given once.
+			whiteImage.DOKill();
 			whiteImage.DOFade(1, 0.2f).OnComplete(GetBonus);
 		}
 		else 

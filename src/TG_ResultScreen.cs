@@ -374,9 +374,8 @@ public class TG_ResultScreen : MonoBehaviour {
 			distTween = DOTween.To(() => distCurrent, x => distCurrent = x, valueInt, 1f).OnUpdate(UpdateDistanceText).OnComplete (EndOfAnimatingDistance);
 		} else
 		{
+			// This carries the chain through the coins and the slider.
 			EndOfAnimatingDistance();
-			EndOfAnimatingCoin();
-			EndOfAnimatingDestination();
 		}
 	}
 
@@ -429,7 +428,10 @@ public class TG_ResultScreen : MonoBehaviour {
 		} else
 		{
 			EndOfAnimatingCoin();
-			EndOfAnimatingDestination();
+			// A touch or a finished animation ends the slider at once (Kill(true) runs its
+			// OnComplete); with no coins earned it runs on.
+			if (isTouching() || animationComplete)
+				destTween.Kill(true);
 		}
 	}
 

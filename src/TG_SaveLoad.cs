@@ -8,19 +8,19 @@ public static class TG_SaveLoad  {
 		
 	public static void Save() {
 		TG_DataFunction.instance.SaveAll();
+		// Only the current data is kept, as Load reads the first entry.
+		savedGames.Clear();
 		savedGames.Add(TG_DataFunction.instance.gameData);
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file = File.Create (Application.persistentDataPath + "/data.tg");
-		bf.Serialize(file, savedGames);
-		file.Close();
+		using (FileStream file = File.Create (Application.persistentDataPath + "/data.tg"))
+			bf.Serialize(file, savedGames);
 	}
 	
 	public static void Load() {
 		if(File.Exists(Application.persistentDataPath + "/data.tg")) {
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open (Application.persistentDataPath + "/data.tg", FileMode.Open);
-			savedGames = (List<TG_GameData>)bf.Deserialize(file);
-			file.Close();
+			using (FileStream file = File.Open (Application.persistentDataPath + "/data.tg", FileMode.Open))
+				savedGames = (List<TG_GameData>)bf.Deserialize(file);
 
 			TG_DataFunction.instance.gameData = savedGames [0];
 			TG_DataFunction.instance.gameData.Init();

@@ -145,6 +145,8 @@ public class TG_SettingsScreen : MonoBehaviour {
 		col.a = 1f;
 		whiteBG.color = col;
 		checkerBG.gameObject.SetActive (true);
+		purpleBGBot.gameObject.SetActive (true);
+		purpleBGTop.gameObject.SetActive (true);
         title.gameObject.SetActive(true);
 
 		Initialize ();

@@ -771,6 +771,11 @@ public class TG_StaticVars : MonoBehaviour
 
 			if(screenShotSprite != null)
 			{
+				// The snapshot texture is kept: LoadSnapShot destroys it when it is replaced.
+				if (screenShotSprite.texture != snapShot)
+				{
+					Destroy(screenShotSprite.texture);
+				}
 				Destroy(screenShotSprite);
 			}
 
@@ -789,17 +794,24 @@ public class TG_StaticVars : MonoBehaviour
 		// until LoadSnapShot.
 		yield return new WaitForEndOfFrame();
 
+		// A capture that never became the snapshot is no longer needed.
+		if (tex2d != null && tex2d != snapShot)
+		{
+			Destroy(tex2d);
+		}
 		tex2d = new Texture2D(width, height, TextureFormat.RGB24, false);
 
 		yield return new WaitForEndOfFrame();
 
 		tex2d.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
+		// The new capture is turned into a sprite by the next LoadSnapShot.
+		loadSnapShotDone = false;
 	}
 
 	public void LoadSnapShot()
 	{
-		// loadSnapShotDone is set here and reset nowhere, so only the first captured texture per
-		// component becomes a sprite.
+		// loadSnapShotDone is set here and reset by each new capture, so a capture becomes a
+		// sprite once.
 		if (tex2d != null && !loadSnapShotDone)
 		{
 			tex2d.Apply ();

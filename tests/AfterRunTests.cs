@@ -140,7 +140,7 @@ namespace Tests
 			int wallet = Stat.coinWallet;
 			Run("wait 3", "click nextButton", "wait 10");
 			Assert.Contains("heroName: " + coins.name, Run("look"));
-			string look = Run("click getReward", "wait 1", "look");
+			string look = Run("click getReward", "click getReward", "wait 1", "look"); // a second tap during the flash pays nothing more
 			Assert.Contains("bonusCoinText: " + coins.bonusCoin, look);
 			Assert.Equal(wallet + coins.bonusCoin, Stat.coinWallet);
 			Assert.False(coins.isLocked);

@@ -89,6 +89,8 @@ namespace Tests
 			Assert.Contains("UNLOCK", look);
 			Assert.DoesNotContain("PLAY", look);
 			Assert.Equal(0f, content.GetChild(1).position.x, 3);
+			Assert.Contains("heroName: Blaze", Run("swipe 0.3", "wait 1", "look")); // a short drag: the same card snaps back
+			Assert.Equal(0f, content.GetChild(1).position.x, 3);
 			Run("click unlockButton", "click restoreButton");
 			Assert.True(TG_CostumeManager.instance.allCostumes[1].isLocked);
 			Assert.Contains("billing: purchase costume_c1 failed", Host.Log);
@@ -115,9 +117,11 @@ namespace Tests
 			Assert.Contains("heroNameText: Mayor", look);
 			Assert.Contains("rescuedText: RESCUED!", look);
 			Assert.Contains("pageNumberText: 1/2", look);
-			look = Run("swipe 1", "wait 1", "look");
+			look = Run("swipe 0.8", "wait 1", "swipe -0.3", "wait 1", "look");
 			Assert.Contains("heroNameText: Doctor", look);
 			Assert.DoesNotContain("RESCUED", look);
+			Transform doctor = Object.FindObjectsOfType<TG_ContentScrollHostage>()[0].transform.GetChild(1);
+			Assert.Equal(Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.5f)).x, doctor.position.x, 3); // snapped back to the centre
 			look = Run("click backButton", "wait 1", "look");
 			Assert.DoesNotContain("heroNameText", look);
 			Assert.Contains("titleText", look);

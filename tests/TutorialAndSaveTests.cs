@@ -112,6 +112,8 @@ namespace Tests
 		public void SaveCarriesEveryKeptValueThroughTheFile()
 		{
 			Run("wait 1");
+			TG_SaveLoad.Save();
+			TG_DataFunction.instance.gameData = new TG_GameData(); // replaced after a save: the file keeps the newest only
 			TG_CostumeManager cm = TG_CostumeManager.instance;
 			cm.allCostumes[2].isLocked = false;
 			cm.selectedCostume = cm.allCostumes[2];
