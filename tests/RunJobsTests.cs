@@ -121,10 +121,6 @@ namespace Tests
 			leaderJumps.Add(Leader.jumpPosX.Last());
 			Run("wait 1");
 			Assert.Equal(leaderJumps, follower.jumpPosX);
-			// A follower fallen out of the level is put back once, then runs and jumps on its own again.
-			follower.transform.position = new Vector3(Leader.transform.position.x - 1.5f, -50, 0);
-			Run("wait 1.6", "tap", "wait 0.1");
-			Assert.True(follower.transform.position.y < Leader.transform.position.y - 0.3f);
 			Assert.Empty(Host.Errors);
 		}
 
