@@ -9,7 +9,7 @@ using static Example.SceneKit;
 namespace Example
 {
 	// The InGame scene's UI half: every screen TG_StaticVars and the screens name, wired as the
-	// inspector wires them (button onClick, DOTweenAnimation ids and onComplete; DESIGN 5.2).
+	// inspector wires them (button onClick, DOTweenAnimation ids and onComplete).
 	// Children are named after the fields that hold them (the console's click / look use names).
 	public static class InGameUI
 	{
@@ -56,7 +56,7 @@ namespace Example
 			Button("languageBack", lang.transform, lang.Hide);
 			vars.languageScreen = lang;
 
-			// Main menu bar: every element has "show"/"hide" tweens; the title's end them (5.2).
+			// Main menu bar: every element has "show"/"hide" tweens; the title's end them.
 			TG_MainMenuBar mm = Go("mainMenuBar", canvas, true).On<TG_MainMenuBar>();
 			Fill(mm, mm.transform, "title title2 heroButton settingButton moreGamesButton flagButton hostageButton fbHolderObject");
 			mm.touchToStartText = Text("touchToStartText", mm.transform, "", "tap_to_start").gameObject;
@@ -108,7 +108,7 @@ namespace Example
 			vars.fingerTap = Image("fingerTap", tapSigns).transform;
 			vars.goTap = Text("goTap", tapSigns, "", "go").transform;
 
-			// Power-up panels: the button gives the power-up and fades the panel out (5.2).
+			// Power-up panels: the button gives the power-up and fades the panel out.
 			var panels = new TG_PowerUpUI[3];
 			string[] kinds = { "motor", "drone", "plane" };
 			for (int i = 0; i < 3; i++)
@@ -163,7 +163,7 @@ namespace Example
 			vars.adScreen = Ad("adScreen", canvas);
 			vars.shareBonusScreen = Ad("shareBonusScreen", canvas);
 
-			// Rate us: star n's button rates n (5.2); no / later.
+			// Rate us: star n's button rates n; no / later.
 			TG_RateUsScreen rate = Scr<TG_RateUsScreen>("rateUsScreen", canvas);
 			Fades(rate.gameObject);
 			Text("rateText", rate.transform, "", "rate_us");
@@ -211,7 +211,7 @@ namespace Example
 			Go("resetMenuBar", canvas, true).On<TG_ResetMenuBar>();
 		}
 
-		// Challenges: the screen's fadeIn starts the bars; item i's headOut / next item i's headIn put them back (5.2).
+		// Challenges: the screen's fadeIn starts the bars; item i's headOut / next item i's headIn put them back.
 		static TG_ChallengesScreen Challenges(Transform canvas)
 		{
 			TG_ChallengesScreen ch = Scr<TG_ChallengesScreen>("challengesScreen", canvas);
@@ -248,7 +248,7 @@ namespace Example
 			return it.gameObject;
 		}
 
-		// Results: fadeIn completing starts the count-up (5.2); the buttons' group is the second tween list.
+		// Results: fadeIn completing starts the count-up; the buttons' group is the second tween list.
 		static TG_ResultScreen Result(Transform canvas)
 		{
 			TG_ResultScreen r = Scr<TG_ResultScreen>("resultScreen", canvas);
@@ -358,7 +358,7 @@ namespace Example
 			return a;
 		}
 
-		// TG_UIAnimations with the screen's fadeIn (onComplete as given) and fadeOut (disables it, 5.2).
+		// TG_UIAnimations with the screen's fadeIn (onComplete as given) and fadeOut (disables it).
 		static TG_UIAnimations Fades(GameObject go, UnityAction fadeInDone = null)
 		{
 			TG_UIAnimations ui = go.On<TG_UIAnimations>();

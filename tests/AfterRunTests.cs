@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Jobs 8-13: what follows the end of a run (challenges, results and rescue, gift, gatcha, ad, rate us).
+	// What follows the end of a run (challenges, results and rescue, gift, gatcha, ad, rate us).
 	public class AfterRunTests : GameTest
 	{
 		static TG_StaticVars Vars { get { return TG_StaticVars.instance; } }

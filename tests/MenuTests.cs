@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Settings and pause, the back key, language, hero selection and hostages (jobs 14 to 18).
+	// Settings and pause, the back key, language, hero selection and hostages.
 	public class MenuTests : GameTest
 	{
 		// Tutorial off through the settings, then a tap starts a plain run.
@@ -111,7 +111,7 @@ namespace Tests
 			Assert.DoesNotContain("RESCUED", look);
 			Assert.Contains("scene: InGame", Run("click backButton", "wait 2", "look"));
 
-			TG_HostageManager.instance.allHostages[0].isLocked = false; // rescued (job 9)
+			TG_HostageManager.instance.allHostages[0].isLocked = false; // rescued
 			PlainRun("wait 8");
 			look = Run("click nextButton", "wait 1", "click heroButton", "wait 1", "look");
 			Assert.Contains("heroNameText: Mayor", look);

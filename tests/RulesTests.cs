@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	// The rules the jobs rest on, run through the game's own classes (the kept managers of Boot, the
+	// The rules the game rests on, run through the game's own classes (the kept managers of Boot, the
 	// InGame scene, or the few objects a rule needs).
 	public class RulesTests : GameTest
 	{

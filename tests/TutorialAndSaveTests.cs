@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-	// The tutorial (job 19) and the save kept across starts (job 20), and the load rules they rest on.
+	// The tutorial and the save kept across starts, and the load rules they rest on.
 	public class TutorialAndSaveTests : GameTest
 	{
 		static string Balloon(string look) { return Regex.Match(look, "balloonChatText: (.*)").Groups[1].Value.Trim(); }

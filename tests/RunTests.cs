@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Tests
 {
-	// Jobs 3-7 and 21 of a run: jump, coins, enemies and new heroes, hits, power-ups, costume effects.
-	public class RunJobsTests : GameTest
+	// A run: jump, coins, enemies and new heroes, hits, power-ups, costume effects.
+	public class RunTests : GameTest
 	{
 		static TG_PlayerManager Players => TG_PlayerManager.instance;
 		static TG_CharacterController Leader => Players.mainCharControl;
