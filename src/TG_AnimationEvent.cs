@@ -18,10 +18,10 @@ public class TG_AnimationEvent : MonoBehaviour
     /// </summary>
     public void Punch()
     {
-        TG_TriggerCollider colliders = gameObject.GetComponentInChildren<TG_TriggerCollider>();
-        if (colliders == null)
+        TG_TriggerCollider triggerCollider = gameObject.GetComponentInChildren<TG_TriggerCollider>();
+        if (triggerCollider == null)
             return;
-        List<Collider> inside = colliders.objectsInside;
+        List<Collider> inside = triggerCollider.objectsInside;
         int i = inside.Count;
         // Walks the list backwards and skips null entries, such as destroyed colliders.
         while (i-- > 0)

@@ -25,7 +25,7 @@ public class TG_BugsTrail : MonoBehaviour
         // Eight bats are placed around a point offsetY above this object: four at dist*0.5 on the
         // axes and four diagonals at dist*0.4 on each axis (about 0.57*dist from the centre). With
         // dist 3 that is 1.5 and about 1.7.
-        GameObject tempBat = (GameObject)Instantiate(bat);
+        GameObject tempBat = Instantiate(bat);
         Vector3 pos = this.transform.position;
         pos.y += offsetY;
         pos.x += dist * 0.5f;
@@ -35,7 +35,7 @@ public class TG_BugsTrail : MonoBehaviour
         tempBat.GetComponent<SpriteRenderer>().sortingOrder = 2;
 
 
-        tempBat = (GameObject)Instantiate(bat);
+        tempBat = Instantiate(bat);
         pos = this.transform.position;
         pos.y += offsetY;
         pos.x -= dist * 0.5f;
@@ -45,7 +45,7 @@ public class TG_BugsTrail : MonoBehaviour
         tempBat.GetComponent<SpriteRenderer>().sortingOrder = 2;
 
 
-        tempBat = (GameObject)Instantiate(bat);
+        tempBat = Instantiate(bat);
         pos = this.transform.position;
         pos.y += offsetY;
         pos.y += dist * 0.5f;
@@ -55,7 +55,7 @@ public class TG_BugsTrail : MonoBehaviour
         tempBat.GetComponent<SpriteRenderer>().sortingOrder = 2;
 
 
-        tempBat = (GameObject)Instantiate(bat);
+        tempBat = Instantiate(bat);
         pos = this.transform.position;
         pos.y += offsetY;
         pos.y -= dist * 0.5f;
@@ -65,7 +65,7 @@ public class TG_BugsTrail : MonoBehaviour
         tempBat.GetComponent<SpriteRenderer>().sortingOrder = 2;
 
 
-        tempBat = (GameObject)Instantiate(bat);
+        tempBat = Instantiate(bat);
         pos = this.transform.position;
         pos.y += offsetY;
         pos.y += dist * 0.4f;
@@ -75,7 +75,7 @@ public class TG_BugsTrail : MonoBehaviour
         surroundingBats.Add(tempBat);
         tempBat.GetComponent<SpriteRenderer>().sortingOrder = 2;
 
-        tempBat = (GameObject)Instantiate(bat);
+        tempBat = Instantiate(bat);
         pos = this.transform.position;
         pos.y += offsetY;
         pos.y -= dist * 0.4f;
@@ -85,7 +85,7 @@ public class TG_BugsTrail : MonoBehaviour
         surroundingBats.Add(tempBat);
         tempBat.GetComponent<SpriteRenderer>().sortingOrder = 2;
 
-        tempBat = (GameObject)Instantiate(bat);
+        tempBat = Instantiate(bat);
         pos = this.transform.position;
         pos.y += offsetY;
         pos.y -= dist * 0.4f;
@@ -95,7 +95,7 @@ public class TG_BugsTrail : MonoBehaviour
         surroundingBats.Add(tempBat);
         tempBat.GetComponent<SpriteRenderer>().sortingOrder = 2;
 
-        tempBat = (GameObject)Instantiate(bat);
+        tempBat = Instantiate(bat);
         pos = this.transform.position;
         pos.y += offsetY;
         pos.y += dist * 0.4f;
@@ -113,11 +113,11 @@ public class TG_BugsTrail : MonoBehaviour
         for (int i = cnt - 1; i >= 0; i--)
         {
             Transform t = surroundingBats[i].transform;
-            Vector3 offset = this.transform.position;
-            offset.y += offsetY;
+            Vector3 center = this.transform.position;
+            center.y += offsetY;
             // Rotates about the Z axis at speedSurrBat degrees per second, around the same point
             // (offsetY above this object) the ring was laid out from.
-            t.RotateAround(offset, Vector3.forward, speedSurrBat * Time.deltaTime);
+            t.RotateAround(center, Vector3.forward, speedSurrBat * Time.deltaTime);
             // RotateAround also turns the sprite, so rotation is reset to keep each bat upright.
             t.rotation = Quaternion.identity;
         }
@@ -135,7 +135,7 @@ public class TG_BugsTrail : MonoBehaviour
         }
         else
         {
-            curBat = (GameObject)Instantiate(bat);
+            curBat = Instantiate(bat);
             Vector3 flipScale = curBat.transform.localScale;
             // Flips the sprite horizontally, once per instance only.
             flipScale.x *= -1;

@@ -226,14 +226,13 @@ public class TG_BuildingCreator : MonoBehaviour
 		GameObject building = CreateBuilding(-1, false, false, false, true);
 		// The top piece is placed 8 units above the building's y.
 		float deltaYBetweenInsideAndGround = 8f;
-		GameObject top = buildingTopCreator.CreateTopBuilding(theme, building, chosenIndexBuildingPart, building.GetComponentInChildren<MeshRenderer>().bounds.size.x, building.transform.position.y + deltaYBetweenInsideAndGround, groundMax);
+		buildingTopCreator.CreateTopBuilding(theme, building, chosenIndexBuildingPart, building.GetComponentInChildren<MeshRenderer>().bounds.size.x, building.transform.position.y + deltaYBetweenInsideAndGround, groundMax);
 		// CreateTopBuilding may have changed currBuilding, so it is set back to the inside
 		// building here.
 		currBuilding = building;
 
 		//set building inside
-		TG_Building bld = building.GetComponent<TG_Building>();
-		bld.insideBuilding = true;
+		building.GetComponent<TG_Building>().insideBuilding = true;
 
 		return currBuilding;
 	}
@@ -345,7 +344,7 @@ public class TG_BuildingCreator : MonoBehaviour
 		roof.transform.localScale = roofScale;
 
 		//calculate how many pieces we need to cover the distance
-		float mw = roof.GetComponent<MeshRenderer>().bounds.size.x;
+		float pieceWidth = roof.GetComponent<MeshRenderer>().bounds.size.x;
 
 		float diff = 0f;
 		// Before the game starts and during the early tutorial steps, a fixed span of 10 is used.
@@ -361,7 +360,7 @@ public class TG_BuildingCreator : MonoBehaviour
 
 		// The width is rounded up to a whole, odd number of pieces. For example, diff 10 with
 		// piece width 3 gives ceil(3.33)=4, which becomes 5.
-		float scaleX = Mathf.Ceil(diff / mw);
+		float scaleX = Mathf.Ceil(diff / pieceWidth);
 
 		//to be odd
 		if (scaleX % 2 == 0)
@@ -487,41 +486,41 @@ public class TG_BuildingCreator : MonoBehaviour
     {
 		string name = theme.groundPrefabs[chosenIndexBuildingPart].frontTop.name + "_buildingPart" + chosenIndexBuildingPart;
 
-		GameObject bottomPart = TG_ObjectPooler.instance.GetGameObject(name);
-        if (bottomPart == null)
+		GameObject frontTop = TG_ObjectPooler.instance.GetGameObject(name);
+        if (frontTop == null)
         {
-			bottomPart = GameObject.Instantiate(theme.groundPrefabs[chosenIndexBuildingPart].frontTop);
+			frontTop = GameObject.Instantiate(theme.groundPrefabs[chosenIndexBuildingPart].frontTop);
 		}
-		bottomPart.name = name;
+		frontTop.name = name;
 
-		bottomPart.transform.SetParent(currBuilding.transform, false);
+		frontTop.transform.SetParent(currBuilding.transform, false);
 
-		bottomPart.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+		frontTop.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 
-		Vector3 bottomPartScale = bottomPart.transform.localScale;
+		Vector3 frontTopScale = frontTop.transform.localScale;
         
 		// The front top piece copies the roof's x scale, so both cover the same number of tiles.
-		bottomPartScale.Set(roof.transform.localScale.x, 1f, 1f);
+		frontTopScale.Set(roof.transform.localScale.x, 1f, 1f);
 
-		bottomPart.transform.localScale = bottomPartScale;
+		frontTop.transform.localScale = frontTopScale;
 
 		//set pos
-		float height = bottomPart.GetComponent<MeshRenderer>().bounds.size.y;
-		Vector3 pos = bottomPart.transform.position;
+		float height = frontTop.GetComponent<MeshRenderer>().bounds.size.y;
+		Vector3 pos = frontTop.transform.position;
 		pos.x = roof.transform.position.x;
 		pos.y = roof.transform.position.y - height * 0.5f;
 		// Placed at half the roof depth on the negative z side, which is the front face.
 		pos.z = roofZSize * -0.5f;
-		bottomPart.transform.position = pos;
+		frontTop.transform.position = pos;
 
 		//tiled texture is always different
-		AutoTileTexture txtr = bottomPart.GetComponent<AutoTileTexture>();
+		AutoTileTexture txtr = frontTop.GetComponent<AutoTileTexture>();
 		if (txtr != null)
 		{
 			txtr.RecalculateTextScale();
 		}
 
-		return bottomPart;
+		return frontTop;
 	}
 
 	protected GameObject CreateBuildingSideLeftTop(GameObject roof)

@@ -109,17 +109,16 @@ public class TG_BuildingTopCreator : MonoBehaviour
         temp.Set(1, 1, 1);
         roof.transform.localScale = temp;
 
-        float roofXSize = roof.GetComponent<MeshRenderer>().bounds.size.x;
-        float currRoofLength = roofLength;
+        float pieceWidth = roof.GetComponent<MeshRenderer>().bounds.size.x;
 
-        float width = Mathf.Ceil(currRoofLength / roofXSize);
+        float scaleX = Mathf.Ceil(roofLength / pieceWidth);
 
         //벽을 짝수로 맞추는게 귀찮아서
-        if (width % 2 == 0)
+        if (scaleX % 2 == 0)
         {
-            width += 1;
+            scaleX += 1;
         }
-        temp.x = width;
+        temp.x = scaleX;
 
         temp.y = 2;
 
@@ -135,106 +134,106 @@ public class TG_BuildingTopCreator : MonoBehaviour
     protected GameObject CreateBuildingFrontBot(GameObject roof, GameObject frontMid)
     {
         string name = theme.groundPrefabs[chosenIndexBuildingPart].frontTop.name + "_buildingPart" + chosenIndexBuildingPart;
-        GameObject frontTop = TG_ObjectPooler.instance.GetGameObject(name);
-        if (frontTop == null)
+        GameObject frontBot = TG_ObjectPooler.instance.GetGameObject(name);
+        if (frontBot == null)
         {
-            frontTop = Instantiate(theme.groundPrefabs[chosenIndexBuildingPart].frontTop);
+            frontBot = Instantiate(theme.groundPrefabs[chosenIndexBuildingPart].frontTop);
         }
-        frontTop.name = name;
+        frontBot.name = name;
 
-        frontTop.transform.SetParent(currBuilding.transform, false);
-        frontTop.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+        frontBot.transform.SetParent(currBuilding.transform, false);
+        frontBot.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 
-        Vector3 temp = frontTop.transform.localScale;
+        Vector3 temp = frontBot.transform.localScale;
         temp.Set(roof.transform.localScale.x, 1, 1);
-        frontTop.transform.localScale = temp;
+        frontBot.transform.localScale = temp;
 
         float frontMidSizeY = frontMid.GetComponent<MeshRenderer>().bounds.size.y;
-        float frontTopSizeY = frontTop.GetComponent<MeshRenderer>().bounds.size.y;
+        float frontBotSizeY = frontBot.GetComponent<MeshRenderer>().bounds.size.y;
 
-        temp = frontTop.transform.position;
+        temp = frontBot.transform.position;
         temp.x = roof.transform.position.x;
-        temp.y = frontMid.transform.position.y - frontMidSizeY * 0.5f - frontTopSizeY * 0.5f;
+        temp.y = frontMid.transform.position.y - frontMidSizeY * 0.5f - frontBotSizeY * 0.5f;
         temp.z = roofZSize * -0.5f;
-        frontTop.transform.position = temp;
+        frontBot.transform.position = temp;
 
-        AutoTileTexture autoScale = frontTop.GetComponent<AutoTileTexture>();
+        AutoTileTexture autoScale = frontBot.GetComponent<AutoTileTexture>();
         if (autoScale != null)
         {
             autoScale.RecalculateTextScale();
         }
 
-        return frontTop;
+        return frontBot;
     }
 
     protected GameObject CreateBuildingSideLeftBot(GameObject roof, GameObject sideLeft)
     {
         string name = theme.groundPrefabs[chosenIndexBuildingPart].sideTopLeft.name + "_buildingPart" + chosenIndexBuildingPart;
-        GameObject sideLeftTop = TG_ObjectPooler.instance.GetGameObject(name);
-        if (sideLeftTop == null)
+        GameObject sideLeftBot = TG_ObjectPooler.instance.GetGameObject(name);
+        if (sideLeftBot == null)
         {
-            sideLeftTop = Instantiate(theme.groundPrefabs[chosenIndexBuildingPart].sideTopLeft);
+            sideLeftBot = Instantiate(theme.groundPrefabs[chosenIndexBuildingPart].sideTopLeft);
         }
-        sideLeftTop.name = name;
+        sideLeftBot.name = name;
 
-        sideLeftTop.transform.SetParent(currBuilding.transform, false);
-        sideLeftTop.transform.localRotation = Quaternion.Euler(new Vector3(0, 90, 0));
+        sideLeftBot.transform.SetParent(currBuilding.transform, false);
+        sideLeftBot.transform.localRotation = Quaternion.Euler(new Vector3(0, 90, 0));
 
-        Vector3 temp = sideLeftTop.transform.localScale;
+        Vector3 temp = sideLeftBot.transform.localScale;
         temp.Set(roof.transform.localScale.y, 1, 1);
-        sideLeftTop.transform.localScale = temp;
+        sideLeftBot.transform.localScale = temp;
 
-        float sideLeftTopSizeY = sideLeftTop.GetComponent<MeshRenderer>().bounds.size.y;
+        float sideLeftBotSizeY = sideLeftBot.GetComponent<MeshRenderer>().bounds.size.y;
         float sideLeftSizeY = sideLeft.GetComponent<MeshRenderer>().bounds.size.y;
 
-        temp = sideLeftTop.transform.position;
+        temp = sideLeftBot.transform.position;
         temp.x = roof.transform.position.x + roofXSize * -0.5f;
-        temp.y = sideLeft.transform.position.y - sideLeftTopSizeY * 0.5f - sideLeftSizeY * 0.5f;
+        temp.y = sideLeft.transform.position.y - sideLeftBotSizeY * 0.5f - sideLeftSizeY * 0.5f;
         temp.z = roof.transform.position.z; ;
-        sideLeftTop.transform.position = temp;
+        sideLeftBot.transform.position = temp;
 
-        AutoTileTexture autoScale = sideLeftTop.GetComponent<AutoTileTexture>();
+        AutoTileTexture autoScale = sideLeftBot.GetComponent<AutoTileTexture>();
         if (autoScale != null)
         {
             autoScale.RecalculateTextScale();
         }
 
-        return sideLeftTop;
+        return sideLeftBot;
     }
 
     protected GameObject CreateBuildingSideRightBot(GameObject roof, GameObject sideRight)
     {
         string name = theme.groundPrefabs[chosenIndexBuildingPart].sideTopRight.name + "_buildingPart" + chosenIndexBuildingPart;
-        GameObject sideRightTop = TG_ObjectPooler.instance.GetGameObject(name);
-        if (sideRightTop == null)
+        GameObject sideRightBot = TG_ObjectPooler.instance.GetGameObject(name);
+        if (sideRightBot == null)
         {
-            sideRightTop = Instantiate(theme.groundPrefabs[chosenIndexBuildingPart].sideTopRight);
+            sideRightBot = Instantiate(theme.groundPrefabs[chosenIndexBuildingPart].sideTopRight);
         }
-        sideRightTop.name = name;
+        sideRightBot.name = name;
 
-        sideRightTop.transform.SetParent(currBuilding.transform, false);
-        sideRightTop.transform.localRotation = Quaternion.Euler(new Vector3(0, 270, 0));
+        sideRightBot.transform.SetParent(currBuilding.transform, false);
+        sideRightBot.transform.localRotation = Quaternion.Euler(new Vector3(0, 270, 0));
 
-        Vector3 temp = sideRightTop.transform.localScale;
+        Vector3 temp = sideRightBot.transform.localScale;
         temp.Set(roof.transform.localScale.y, 1, 1);
-        sideRightTop.transform.localScale = temp;
+        sideRightBot.transform.localScale = temp;
 
-        float sideRightTopSizeY = sideRightTop.GetComponent<MeshRenderer>().bounds.size.y;
+        float sideRightBotSizeY = sideRightBot.GetComponent<MeshRenderer>().bounds.size.y;
         float sideRightSizeY = sideRight.GetComponent<MeshRenderer>().bounds.size.y;
 
-        temp = sideRightTop.transform.position;
+        temp = sideRightBot.transform.position;
         temp.x = roof.transform.position.x + roofXSize * 0.5f;
-        temp.y = sideRight.transform.position.y - sideRightTopSizeY * 0.5f - sideRightSizeY * 0.5f;
+        temp.y = sideRight.transform.position.y - sideRightBotSizeY * 0.5f - sideRightSizeY * 0.5f;
         temp.z = roof.transform.position.z; ;
-        sideRightTop.transform.position = temp;
+        sideRightBot.transform.position = temp;
 
-        AutoTileTexture autoScale = sideRightTop.GetComponent<AutoTileTexture>();
+        AutoTileTexture autoScale = sideRightBot.GetComponent<AutoTileTexture>();
         if (autoScale != null)
         {
             autoScale.RecalculateTextScale();
         }
 
-        return sideRightTop;
+        return sideRightBot;
     }
 
     protected GameObject CreateCeiling(GameObject roof, GameObject frontBot)
@@ -393,10 +392,10 @@ public class TG_BuildingTopCreator : MonoBehaviour
 
 
         float ceilingSize = ceiling.GetComponent<MeshRenderer>().bounds.size.x;
-        float totalCopiesSize = wallCopy.GetComponentInChildren<MeshRenderer>().bounds.size.x;
-        int totalCopies = Mathf.CeilToInt(ceilingSize / totalCopiesSize);
+        float wallWidth = wallCopy.GetComponentInChildren<MeshRenderer>().bounds.size.x;
+        int totalCopies = Mathf.CeilToInt(ceilingSize / wallWidth);
 
-        float x = ceiling.transform.position.x - ceilingSize * 0.5f + totalCopiesSize * 0.5f;
+        float x = ceiling.transform.position.x - ceilingSize * 0.5f + wallWidth * 0.5f;
         float currX = 0;
 
         for (int i = 0; i < totalCopies; i++)
@@ -439,12 +438,12 @@ public class TG_BuildingTopCreator : MonoBehaviour
             // A single copy stays where it starts.
             if (i > 0 && i == totalCopies - 1)
             {
-                x += totalCopiesSize * 0.5f;
+                x += wallWidth * 0.5f;
                 x += wallCopy.GetComponentInChildren<MeshRenderer>().bounds.size.x * 0.5f;
             }
             else if (i > 0)
             {
-                x += totalCopiesSize;
+                x += wallWidth;
             }
 
             temp.x = x;
@@ -452,7 +451,7 @@ public class TG_BuildingTopCreator : MonoBehaviour
             temp.z = roofZSize * 0.5f;
             wallCopy.transform.position = temp;
 
-            currX += totalCopiesSize;
+            currX += wallWidth;
         }
 
     }

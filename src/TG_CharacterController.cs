@@ -237,14 +237,14 @@ public class TG_CharacterController : MonoBehaviour {
 						Vector3 pos = transform.position;
 						pos.x++;
 
-						Vector3 dir = pos;
-						dir.y -= 200; //big just to make sure !
+						Vector3 probeEnd = pos;
+						probeEnd.y -= 200; //big just to make sure !
 
-						// Despite its name, this is true when ground is found; the hint shows only
-						// when nothing lies within 200 units below the probe point.
-						bool underNoGround = (Physics.Linecast (pos, dir, TG_StaticVars.instance.layerMaskGround));
+						// True when ground is found; the hint shows only when nothing lies within
+						// 200 units below the probe point.
+						bool groundAhead = Physics.Linecast (pos, probeEnd, TG_StaticVars.instance.layerMaskGround);
 
-						if (underNoGround == false)
+						if (groundAhead == false)
 						{
 							TG_StaticVars.instance.tutorialScreen.ShowTapJump (false);
 							// Set once so the hint is not shown again every frame the gap stays
@@ -416,7 +416,6 @@ public class TG_CharacterController : MonoBehaviour {
 		float offset = 1.5f;
 
 		Vector3 pp = transform.position;
-		pp = transform.position;
 
 		alreadyFollow = true;
 
@@ -823,8 +822,7 @@ public class TG_CharacterController : MonoBehaviour {
 
 		if (grounded == true || jumpCounter < jumpMaxNum)
 		{
-			bool jump = Input.GetButtonDown ("Jump");
-			if (jump == true)
+			if (Input.GetButtonDown ("Jump"))
 			{
 				animator.SetBool("ground", false);
 				pp.y = vSpeed;
@@ -1376,9 +1374,9 @@ public class TG_CharacterController : MonoBehaviour {
 			}
 			else if (contact.otherCollider.tag == "Missile") 
 			{
-				TG_Missile missileRigid = contact.otherCollider.gameObject.GetComponent<TG_Missile> ();
-				if (missileRigid.canHit) {
-					missileRigid.GotHit ();
+				TG_Missile missile = contact.otherCollider.gameObject.GetComponent<TG_Missile> ();
+				if (missile.canHit) {
+					missile.GotHit ();
 
 					if (bikeOn == false && flyOn == false) {
 						if (leader == true) {
@@ -1394,7 +1392,7 @@ public class TG_CharacterController : MonoBehaviour {
 						}
 					}
 
-					missileRigid.canHit = false;
+					missile.canHit = false;
 
 					TG_SoundManager.instance.playHitObstacleSound ();
 				}

@@ -8,12 +8,12 @@ public class TG_CheckFrontBlocked : MonoBehaviour
         {
             // The controller is looked up from the parent upward, so this trigger must sit below
             // the character's root.
-            TG_CharacterController mainCharControl = transform.parent.GetComponentInParent<TG_CharacterController>();
-            if (mainCharControl != null)
+            TG_CharacterController charControl = transform.parent.GetComponentInParent<TG_CharacterController>();
+            if (charControl != null)
             {
-                mainCharControl.isMoving = false;
+                charControl.isMoving = false;
 
-                if (mainCharControl.planeOn)
+                if (charControl.planeOn)
                 {
                     TG_PlayerManager.instance.PutPowerUpOff();
                 }
@@ -21,7 +21,7 @@ public class TG_CheckFrontBlocked : MonoBehaviour
             }
 
             //when hitting a wall, climb to the top
-            if (mainCharControl != null && !mainCharControl.leader && other.transform != null && other.transform.parent != null)
+            if (charControl != null && !charControl.leader && other.transform != null && other.transform.parent != null)
             {
                 TG_BuildingOrganizer bo = other.transform.parent.GetComponentInParent<TG_BuildingOrganizer>();
                 if (bo != null)

@@ -61,13 +61,13 @@ public class TG_CreateAnotherOnTheEnd : MonoBehaviour
         {
             GameObject prefab = GetRandomPrefab();
             string prefabName = prefab.name;
-            GameObject o = TG_ObjectPooler.instance.GetGameObject(prefabName);
-            if (o == null)
+            GameObject piece = TG_ObjectPooler.instance.GetGameObject(prefabName);
+            if (piece == null)
             {
-                o = Instantiate(prefab);
+                piece = Instantiate(prefab);
             }
-            o.name = prefabName;
-            o.transform.SetParent(transform, false);
+            piece.name = prefabName;
+            piece.transform.SetParent(transform, false);
         }
     }
 
@@ -117,7 +117,6 @@ public class TG_CreateAnotherOnTheEnd : MonoBehaviour
         if (player != null)
         {
             Vector3 pos = transform.position;
-            Vector3 playerPos = player.transform.position;
 
             // The layer moves opposite the player's x velocity, scaled by speed, giving parallax;
             // speed 0 keeps it still.
@@ -133,14 +132,14 @@ public class TG_CreateAnotherOnTheEnd : MonoBehaviour
         if (Mathf.Abs(transform.position.x) > 1000f)
         {
             Vector3 pos = transform.position;
-            float tempPos = pos.x;
+            float offsetX = pos.x;
             pos.x = 0;
             transform.position = pos;
             for (int i = 0, count = transform.childCount; i < count; i++)
             {
                 Transform child = transform.GetChild(i);
                 pos = child.position;
-                pos.x += tempPos;
+                pos.x += offsetX;
                 child.position = pos;
             }
         }

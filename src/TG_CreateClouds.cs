@@ -26,41 +26,41 @@ public class TG_CreateClouds : TG_CreateAnotherOnTheEnd
         player = TG_StaticVars.instance.player;
         playerRigidBody = player.GetComponent<Rigidbody>();
 
-        for (int i = 0, count = minCount; i < minCount; i++)
+        for (int i = 0; i < minCount; i++)
         {
             GameObject prefab = GetRandomPrefab();
             string prefabName = prefab.name;
-            GameObject o = TG_ObjectPooler.instance.GetGameObject(prefabName);
-            if (o == null)
+            GameObject cloud = TG_ObjectPooler.instance.GetGameObject(prefabName);
+            if (cloud == null)
             {
-                o = Instantiate(prefab);
+                cloud = Instantiate(prefab);
             }
-            o.name = prefabName;
+            cloud.name = prefabName;
             {
-                Vector3 scale = o.transform.localScale;
+                Vector3 scale = cloud.transform.localScale;
                 // Uniform scale between 0.5 and 1.1 on x and y; z stays 1.
                 float randScale = Random.Range(0.5f, 1.1f);
                 scale.Set(randScale, randScale, 1f);
-                o.transform.localScale = scale;
+                cloud.transform.localScale = scale;
             }
-            o.transform.SetParent(transform, false);
+            cloud.transform.SetParent(transform, false);
 
-            Vector3 pos = o.transform.position;
+            Vector3 pos = cloud.transform.position;
             {
                 // Viewport x 0 to 1.5 spreads clouds from the left edge to half a screen beyond
                 // the right.
                 float randPos = Random.Range(0f, 1.5f);
-                Vector3 vp = new Vector3(randPos, 0f, o.transform.position.z);
+                Vector3 vp = new Vector3(randPos, 0f, cloud.transform.position.z);
                 float xWorld = Camera.main.ViewportToWorldPoint(vp).x;
                 
                 float yRand = Random.Range(TG_StaticVars.instance.cloudYMin, TG_StaticVars.instance.cloudYMax);
                 pos.x = xWorld;
                 pos.y = yRand;
-                o.transform.position = pos;
+                cloud.transform.position = pos;
             }
 
             // Each cloud needs a TG_Cloud component; its speed is drawn per piece.
-            o.GetComponent<TG_Cloud>().speed = Random.Range(TG_StaticVars.instance.cloudSpeedMin, TG_StaticVars.instance.cloudSpeedMax);
+            cloud.GetComponent<TG_Cloud>().speed = Random.Range(TG_StaticVars.instance.cloudSpeedMin, TG_StaticVars.instance.cloudSpeedMax);
         }
     }
 
@@ -68,33 +68,33 @@ public class TG_CreateClouds : TG_CreateAnotherOnTheEnd
     {
         GameObject prefab = GetRandomPrefab();
         string prefabName = prefab.name;
-        GameObject o = TG_ObjectPooler.instance.GetGameObject(prefabName);
-        if (o == null)
+        GameObject cloud = TG_ObjectPooler.instance.GetGameObject(prefabName);
+        if (cloud == null)
         {
-            o = Instantiate(prefab);
+            cloud = Instantiate(prefab);
         }
-        o.name = prefabName;
-        o.transform.SetParent(transform, false);
+        cloud.name = prefabName;
+        cloud.transform.SetParent(transform, false);
 
         {
-            Vector3 scale = o.transform.localScale;
+            Vector3 scale = cloud.transform.localScale;
             float randScale = Random.Range(0.5f, 1.1f);
             scale.Set(randScale, randScale, 1f);
-            o.transform.localScale = scale;
+            cloud.transform.localScale = scale;
         }
 
-        float width = o.GetComponent<SpriteRenderer>().bounds.size.x;
+        float width = cloud.GetComponent<SpriteRenderer>().bounds.size.x;
         // Viewport x 1 is the right screen edge; adding half the width puts the new cloud just off
         // screen.
-        float xWorld = Camera.main.ViewportToWorldPoint(new Vector3(1f, 0f, o.transform.position.z)).x;
+        float xWorld = Camera.main.ViewportToWorldPoint(new Vector3(1f, 0f, cloud.transform.position.z)).x;
 
         float yRand = Random.Range(TG_StaticVars.instance.cloudYMin, TG_StaticVars.instance.cloudYMax);
-        Vector3 newPosition = o.transform.position;
+        Vector3 newPosition = cloud.transform.position;
         newPosition.x = xWorld + (width * 0.5f);
         newPosition.y = yRand;
-        o.transform.position = newPosition;
+        cloud.transform.position = newPosition;
 
-        o.GetComponent<TG_Cloud>().speed = Random.Range(TG_StaticVars.instance.cloudSpeedMin, TG_StaticVars.instance.cloudSpeedMax);
+        cloud.GetComponent<TG_Cloud>().speed = Random.Range(TG_StaticVars.instance.cloudSpeedMin, TG_StaticVars.instance.cloudSpeedMax);
     }
 
     protected override void UpdateBackground()

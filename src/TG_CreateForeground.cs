@@ -49,13 +49,13 @@ public class TG_CreateForeground : TG_CreateAnotherOnTheEnd
             // The first piece is never hidden, whatever its pooled active state is.
             GameObject prefab = GetRandomPrefab();
             string prefabName = prefab.name;
-            GameObject o = TG_ObjectPooler.instance.GetGameObject(prefabName);
-            if (o == null)
+            GameObject piece = TG_ObjectPooler.instance.GetGameObject(prefabName);
+            if (piece == null)
             {
-                o = Instantiate(prefab);
+                piece = Instantiate(prefab);
             }
-            o.name = prefabName;
-            o.transform.SetParent(transform, false);
+            piece.name = prefabName;
+            piece.transform.SetParent(transform, false);
         }
     }
 

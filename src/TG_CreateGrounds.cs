@@ -141,7 +141,7 @@ public class TG_CreateGrounds : MonoBehaviour
 		GameObject go = TG_ObjectPooler.instance.GetGameObject(name);
 		if (go == null)
 		{
-			go = Instantiate(prefab) as GameObject;
+			go = Instantiate(prefab);
 		}
 		go.name = name;
 		go.transform.rotation = Quaternion.identity;

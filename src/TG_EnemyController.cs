@@ -105,7 +105,7 @@ public class TG_EnemyController : MonoBehaviour
 		GameObject barrel = TG_ObjectPooler.instance.GetGameObject(name);
 		if (barrel == null)
 		{
-			barrel = Instantiate(barrelPrefab) as GameObject;
+			barrel = Instantiate(barrelPrefab);
 		}
 		barrel.name = name;
 		barrel.transform.rotation = Quaternion.identity;

@@ -45,14 +45,14 @@ public class TG_FXThingThrowed : MonoBehaviour
             for (burstCounter = 0; burstCounter < burstNumber; burstCounter++)
             {
 
-                int randomPrefab = UnityEngine.Random.Range(0, totalPrefabs);
-                string prefabName = prefabs[randomPrefab].name;
+                int randomIndex = UnityEngine.Random.Range(0, totalPrefabs);
+                string prefabName = prefabs[randomIndex].name;
                 // Reuses a pooled object by prefab name, and instantiates only when the pool has
                 // none.
                 GameObject go = TG_ObjectPooler.instance.GetGameObject(prefabName);
                 if (go == null)
                 {
-                    go = Instantiate(prefabs[randomPrefab], transform.position, Quaternion.identity) as GameObject;
+                    go = Instantiate(prefabs[randomIndex], transform.position, Quaternion.identity);
                 }
                 // The name is reset to the prefab name so the pool can match it later.
                 go.name = prefabName;

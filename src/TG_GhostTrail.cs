@@ -7,7 +7,7 @@ public class TG_GhostTrail : MonoBehaviour
     public float repeatEvery = 0.2f;
     public float alphaDecrement = 0.8f;
     private List<GameObject> trailParts;
-    private List<GameObject> usedTrailParts;
+    private List<GameObject> freeTrailParts;
     public float repeatEveryCounter = 0;
 
     public SpriteRenderer spriteRenderer;
@@ -16,7 +16,7 @@ public class TG_GhostTrail : MonoBehaviour
     void Start()
     {
         trailParts = new List<GameObject>();
-        usedTrailParts = new List<GameObject>();
+        freeTrailParts = new List<GameObject>();
     }
 
     /// <summary>
@@ -27,10 +27,10 @@ public class TG_GhostTrail : MonoBehaviour
         GameObject go;
         SpriteRenderer sr;
 
-        if (usedTrailParts.Count > 0)
+        if (freeTrailParts.Count > 0)
         {
-            go = usedTrailParts[0];
-            usedTrailParts.RemoveAt(0);
+            go = freeTrailParts[0];
+            freeTrailParts.RemoveAt(0);
             go.SetActive(true);
             sr = go.GetComponent<SpriteRenderer>();
             Color col = sr.color;
@@ -72,7 +72,7 @@ public class TG_GhostTrail : MonoBehaviour
 
         int count = trailParts.Count;
 
-        // Iterates backwards because DestroyTrail removes entries from trailParts during the loop.
+        // Iterates backwards because RecycleTrailPart removes entries from trailParts during the loop.
         for (int i = count - 1; i >= 0; i--)
         {
             GameObject go = trailParts[i];
@@ -83,7 +83,7 @@ public class TG_GhostTrail : MonoBehaviour
             sr.color = col;
             if (col.a <= 0)
             {
-                DestroyTrail(go);
+                RecycleTrailPart(go);
             }
         }
     }
@@ -91,11 +91,11 @@ public class TG_GhostTrail : MonoBehaviour
     /// <summary>
     /// The part is deactivated and kept for reuse, never destroyed.
     /// </summary>
-    void DestroyTrail(GameObject trailPart)
+    void RecycleTrailPart(GameObject trailPart)
     {
         trailParts.Remove(trailPart);
         trailPart.SetActive(false);
-        usedTrailParts.Add(trailPart);
+        freeTrailParts.Add(trailPart);
     }
 
 }

@@ -39,13 +39,13 @@ public class TG_HulkCrack : MonoBehaviour
                 // crack spawns on the first grounded frame.
                 if (charControl.grounded && !charControl.dead)
                 {
-                    var randomPrefab = UnityEngine.Random.Range(0, totalPrefabs);
-                    string prefabName = prefabs[randomPrefab].name;
+                    var randomIndex = UnityEngine.Random.Range(0, totalPrefabs);
+                    string prefabName = prefabs[randomIndex].name;
                     // Pooled by prefab name, falling back to a fresh instance.
                     GameObject go = TG_ObjectPooler.instance.GetGameObject(prefabName);
                     if (go == null)
                     {
-                        go = Instantiate(prefabs[randomPrefab]);
+                        go = Instantiate(prefabs[randomIndex]);
                     }
                     go.name = prefabName;
                     go.transform.position = legPosition.position;

@@ -29,7 +29,7 @@ public class TG_MissileManager : MonoBehaviour {
     string name = this.prefabSign.name;
     GameObject sign = TG_ObjectPooler.instance.GetGameObject (name);
     if (sign == null) {
-      sign = Instantiate (prefabSign) as GameObject;
+      sign = Instantiate (prefabSign);
     }
     sign.name = name;
 
@@ -46,7 +46,7 @@ public class TG_MissileManager : MonoBehaviour {
       string name = this.prefabMissile.name;
   		GameObject missile = TG_ObjectPooler.instance.GetGameObject(name);
   		if (missile == null) {
-  			missile = Instantiate(prefabMissile) as GameObject;
+  			missile = Instantiate(prefabMissile);
   		}
   		missile.name = name;
   		missile.GetComponent<TG_Missile>().Reset();
@@ -61,11 +61,10 @@ public class TG_MissileManager : MonoBehaviour {
       }
       if (TG_PlayerManager.instance.mainCharControl != null) {
         Vector3 heroPos = TG_PlayerManager.instance.mainCharControl.transform.position;
-        Vector3 camPos = camera.WorldToViewportPoint (heroPos);
+        Vector3 heroViewportPos = camera.WorldToViewportPoint (heroPos);
         // Viewport x 1.1 is just past the right screen edge, so the missile appears off-screen at
         // the hero's height.
-        Vector3 theVector = camera.ViewportToWorldPoint (new Vector3 (1.1f, camPos.y, camPos.z));
-        missile.transform.position = theVector;
+        missile.transform.position = camera.ViewportToWorldPoint (new Vector3 (1.1f, heroViewportPos.y, heroViewportPos.z));
         TG_SoundManager.instance.playMissileSound ();
         
       }

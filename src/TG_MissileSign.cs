@@ -16,11 +16,10 @@ public class TG_MissileSign : MonoBehaviour {
       if (TG_PlayerManager.instance.mainCharControl != null) {
         if (TG_PlayerManager.instance.mainCharControl.dead == false) {
           Vector3 heroPos = TG_PlayerManager.instance.mainCharControl.transform.position;
-          Vector3 camPos = camera.WorldToViewportPoint (heroPos);
+          Vector3 heroViewportPos = camera.WorldToViewportPoint (heroPos);
           // Keeps the warning at the right edge (viewport x 0.95) at the hero's height, 2 units
           // nearer the camera so it draws in front.
-          Vector3 theVector = camera.ViewportToWorldPoint (new Vector3 (0.95f, camPos.y, camPos.z-2f));
-          this.transform.position = theVector;
+          this.transform.position = camera.ViewportToWorldPoint (new Vector3 (0.95f, heroViewportPos.y, heroViewportPos.z-2f));
         }
       }
 	}

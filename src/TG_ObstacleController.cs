@@ -95,22 +95,22 @@ public class TG_ObstacleController : MonoBehaviour {
     }
     // Z rotation is left free here; CheckDying puts the full FreezeRotation back before pooling.
     rigidBody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
-    Vector3 tempPos;
-    tempPos = new Vector3 ();
+    Vector3 velocity;
+    velocity = new Vector3 ();
     // Integer Random.Range excludes the upper bound: x is 5..9, y 20..29, z -10..9.
-    tempPos.x = Random.Range (5, 10);
-    tempPos.y = Random.Range (20, 30);
-    tempPos.z = Random.Range (-10, 10);
+    velocity.x = Random.Range (5, 10);
+    velocity.y = Random.Range (20, 30);
+    velocity.z = Random.Range (-10, 10);
     // A sideways speed of -1..1 would barely push it off the roof line, so it is replaced by 8 or
     // -8.
-    if (tempPos.z >= -1 && tempPos.z <= 1) {
+    if (velocity.z >= -1 && velocity.z <= 1) {
       if (Random.Range (0, 2) == 0) {
-        tempPos.z = 8;
+        velocity.z = 8;
       } else {
-        tempPos.z = -8;
+        velocity.z = -8;
       }
     }
-    rigidBody.velocity = tempPos;
+    rigidBody.velocity = velocity;
     Vector3 rot;
     rot = new Vector3 ();
     rot.x = Random.Range (-1000f, 1000f);
@@ -120,7 +120,7 @@ public class TG_ObstacleController : MonoBehaviour {
 
     SetDead(true);
 
-    GameObject fx = Instantiate (fxHitPrefab, fxHitPos.position, Quaternion.identity) as GameObject;
+    Instantiate (fxHitPrefab, fxHitPos.position, Quaternion.identity);
 
     TG_StaticVars.instance.PlayCrashParticleSystem (fxHitPos.position);
   }

@@ -26,9 +26,9 @@ public class TG_ObstacleCreator : MonoBehaviour {
     // maxTotal itself is never chosen, since integer Random.Range excludes its upper bound.
     int totalObs = Random.Range (TG_ObstacleManager.instance.minTotal, TG_ObstacleManager.instance.maxTotal);
     
-    MeshRenderer meshRR = roof.GetComponent<MeshRenderer> ();
-    float leftPos = roof.transform.position.x - meshRR.bounds.size.x * 0.5f;
-    float rightPos = roof.transform.position.x + meshRR.bounds.size.x * 0.5f;
+    MeshRenderer roofRenderer = roof.GetComponent<MeshRenderer> ();
+    float leftPos = roof.transform.position.x - roofRenderer.bounds.size.x * 0.5f;
+    float rightPos = roof.transform.position.x + roofRenderer.bounds.size.x * 0.5f;
 
     float height = roof.transform.position.y + 1;
     // Keeps a 10-unit clear run-up at the left end of the roof and 5 units at the right end.
@@ -40,15 +40,15 @@ public class TG_ObstacleCreator : MonoBehaviour {
       totalObs = 1;
     }
     while (totalCreated < totalObs) {
-      int randomLength = Random.Range (0, theme.obstaclePrefabs.Count);
+      int randomIndex = Random.Range (0, theme.obstaclePrefabs.Count);
       if (TG_StaticVars.instance.tutorialOn) {
-        randomLength = 0;
+        randomIndex = 0;
       }
-      GameObject prefab = theme.obstaclePrefabs [randomLength];
+      GameObject prefab = theme.obstaclePrefabs [randomIndex];
       string name = prefab.name;
       GameObject go = TG_ObjectPooler.instance.GetGameObject (name);
       if (go == null) {
-        go = Instantiate (prefab) as GameObject;
+        go = Instantiate (prefab);
       }
       go.name = name;
       go.GetComponent<TG_ObstacleController> ().Reset ();

@@ -141,14 +141,14 @@ public class TG_PlayerManager : MonoBehaviour
             return;
         }
         Vector3 charPos = mainCharControl.transform.position;
-        float jump = 2;
-        float startX = charPos.x + TG_StaticVars.instance.worldWidthAccordingToPlayer * 3.5f;
+        float spacing = 2;
+        float endX = charPos.x + TG_StaticVars.instance.worldWidthAccordingToPlayer * 3.5f;
         float posY = 10;
         float posX = charPos.x;
         float startY = posY;
-        while (posX < startX)
+        while (posX < endX)
         {
-            posX += jump;
+            posX += spacing;
             // Leaves coinXCounter at the last column, so CreateCoinWhileInPlane carries on from
             // there.
             coinXCounter = posX;
@@ -162,28 +162,28 @@ public class TG_PlayerManager : MonoBehaviour
 
             parentGO.transform.position = new Vector3(posX, posY, 0);
 
-            int jj = 0;
-            int jc = 5;
+            int j = 0;
+            int coinsPerColumn = 5;
             startY = posY;
             // Five coins per column, 4 units apart, starting at y 14: 14, 18, 22, 26, 30.
-            for (jj = 0; jj < jc; jj++)
+            for (j = 0; j < coinsPerColumn; j++)
             {
                 string prefabName = TG_StaticVars.instance.coinPrefab.name;
                 GameObject go = TG_ObjectPooler.instance.GetGameObject(prefabName);
                 if (go == null)
                 {
-                    go = GameObject.Instantiate(TG_StaticVars.instance.coinPrefab) as GameObject;
+                    go = GameObject.Instantiate(TG_StaticVars.instance.coinPrefab);
                 }
                 go.name = prefabName;
 
                 pos.x = posX;
 
-                startY += jump * 2f;
+                startY += spacing * 2f;
                 pos.y = startY;
                 // Every other column is shifted down 2 units, making a zigzag.
                 if (coinDownABit)
                 {
-                    pos.y -= jump;
+                    pos.y -= spacing;
                 }
 
                 go.transform.position = pos;
@@ -211,11 +211,11 @@ public class TG_PlayerManager : MonoBehaviour
             return;
         }
         Vector3 charPos = mainCharControl.transform.position;
-        float jump = 2;
+        float spacing = 2;
         float charRightSidePos = charPos.x + TG_StaticVars.instance.worldWidthAccordingToPlayer * 3.5f;
         // A new column goes in only after the right edge moves more than 2 units past the last
         // one. The spacing can exceed 2 at high speed.
-        if (charRightSidePos - coinXCounter > jump)
+        if (charRightSidePos - coinXCounter > spacing)
         {
             float posY = 10;
             float startY = posY;
@@ -230,26 +230,26 @@ public class TG_PlayerManager : MonoBehaviour
 
             parentGO.transform.position = new Vector3(charRightSidePos, posY, 0);
 
-            int jj = 0;
-            int jc = 5;
+            int j = 0;
+            int coinsPerColumn = 5;
             startY = posY;
-            for (jj = 0; jj < jc; jj++)
+            for (j = 0; j < coinsPerColumn; j++)
             {
                 string prefabName = TG_StaticVars.instance.coinPrefab.name;
                 GameObject go = TG_ObjectPooler.instance.GetGameObject(prefabName);
                 if (go == null)
                 {
-                    go = GameObject.Instantiate(TG_StaticVars.instance.coinPrefab) as GameObject;
+                    go = GameObject.Instantiate(TG_StaticVars.instance.coinPrefab);
                 }
                 go.name = prefabName;
 
                 pos.x = charRightSidePos;
 
-                startY += jump * 2f;
+                startY += spacing * 2f;
                 pos.y = startY;
                 if (coinDownABit)
                 {
-                    pos.y -= jump;
+                    pos.y -= spacing;
                 }
 
                 go.transform.position = pos;
@@ -270,7 +270,7 @@ public class TG_PlayerManager : MonoBehaviour
                     obsPos = new Vector3();
                     obsPos.x = charRightSidePos;
                     // Kept between y 16 and 30, the height band of the coins.
-                    obsPos.y = UnityEngine.Random.Range(posY + 3 * jump, posY + 10 * jump);
+                    obsPos.y = UnityEngine.Random.Range(posY + 3 * spacing, posY + 10 * spacing);
                     CreateAirObstacle(obsPos);
                 }
             }
@@ -289,7 +289,7 @@ public class TG_PlayerManager : MonoBehaviour
         GameObject go = TG_ObjectPooler.instance.GetGameObject(prefabName);
         if (go == null)
         {
-            go = Instantiate(prefab) as GameObject;
+            go = Instantiate(prefab);
         }
         go.name = prefabName;
         // SetParent with worldPositionStays false runs before the world position is set, so the
@@ -312,15 +312,15 @@ public class TG_PlayerManager : MonoBehaviour
         pos.x += 15;
         Vector3 endPos = pos;
         endPos.y -= 200;
-        bool raycastHit2D = Physics.Linecast(pos, endPos, (int)TG_StaticVars.instance.layerMaskGround);
+        bool groundFound = Physics.Linecast(pos, endPos, TG_StaticVars.instance.layerMaskGround);
         int counter = 0;
-        while (counter < 100 && !raycastHit2D)
+        while (counter < 100 && !groundFound)
         {
             counter++;
             pos.x += 15;
             endPos = pos;
             endPos.y -= 200;
-            raycastHit2D = Physics.Linecast(pos, endPos, (int)TG_StaticVars.instance.layerMaskGround);
+            groundFound = Physics.Linecast(pos, endPos, TG_StaticVars.instance.layerMaskGround);
         }
         charTransform.position = pos;
 
@@ -340,8 +340,8 @@ public class TG_PlayerManager : MonoBehaviour
         Transform charTransform = go.transform;
         // Placed 1.5 units behind the last follower in the line.
         // CreatePlayer has already added the new hero at the end of the list.
-        Transform mainChar = allPlayers[allPlayers.Count - 2].transform;
-        Vector3 pos = mainChar.position;
+        Transform lastInLine = allPlayers[allPlayers.Count - 2].transform;
+        Vector3 pos = lastInLine.position;
         pos.x -= 1.5f;
         charTransform.position = pos;
 
@@ -364,10 +364,10 @@ public class TG_PlayerManager : MonoBehaviour
         int count = allPlayers.Count;
         for (int i = 0; i < count; i++)
         {
-            GameObject the = allPlayers[i];
-            if (the != null)
+            GameObject player = allPlayers[i];
+            if (player != null)
             {
-                the.SetActive(true);
+                player.SetActive(true);
             }
         }
     }
@@ -443,7 +443,7 @@ public class TG_PlayerManager : MonoBehaviour
     /// </summary>
     private GameObject CreatePlayer(TG_Costume costume, bool initial = false)
     {
-        GameObject go = GameObject.Instantiate(costume.costumePrefab) as GameObject;
+        GameObject go = GameObject.Instantiate(costume.costumePrefab);
 
 
         allPlayers.Add(go);
@@ -557,8 +557,8 @@ public class TG_PlayerManager : MonoBehaviour
             GameObject go = allPlayers[i];
             Rigidbody rb = go.GetComponent<Rigidbody>();
             TG_CharacterController control = go.GetComponent<TG_CharacterController>();
-            TG_PosXLimiter pos = go.GetComponent<TG_PosXLimiter>();
-            pos.Renew();
+            TG_PosXLimiter limiter = go.GetComponent<TG_PosXLimiter>();
+            limiter.Renew();
             if (i == 0)
             {
                 //main player
@@ -569,7 +569,7 @@ public class TG_PlayerManager : MonoBehaviour
                 {
                     control.MakeInvincible();
                 }
-                pos.enabled = true;
+                limiter.enabled = true;
                 // Only the leader's trigger collider and X limiter stay active.
                 control.triggerCollider.SetActive(true);
                 mainPlayer = go;
@@ -592,7 +592,7 @@ public class TG_PlayerManager : MonoBehaviour
                 // Followers copy the blob projector's initialY from the player ahead, so the value
                 // chains back to the leader's.
                 control.blobProjector.initialY = control.whoToFollowController.blobProjector.initialY;
-                pos.enabled = false;
+                limiter.enabled = false;
                 control.triggerCollider.SetActive(false);
             }
         }

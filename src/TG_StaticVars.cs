@@ -297,8 +297,8 @@ public class TG_StaticVars : MonoBehaviour
 	{
 		// Depth is the player's distance from the camera, so the viewport point lands on the
 		// player's plane.
-		Vector3 viewportPos = Camera.main.ViewportToWorldPoint (new Vector3 (0, groundInitYViewPort, player.transform.position.z - Camera.main.transform.position.z));
-		groundInitY = viewportPos.y;
+		Vector3 worldPos = Camera.main.ViewportToWorldPoint (new Vector3 (0, groundInitYViewPort, player.transform.position.z - Camera.main.transform.position.z));
+		groundInitY = worldPos.y;
 
 	}
 
@@ -333,8 +333,8 @@ public class TG_StaticVars : MonoBehaviour
 	private void CalculateHowFarShouldWeCreateTheGrounds()
 	{
 		//works only for camera with orthogonal type
-		Vector3 min = Camera.main.ViewportToWorldPoint(new Vector3(1.2f, 1, player.transform.position.z - Camera.main.transform.position.z));
-		groundCreateMinDistanceFromPlayer = min.x;
+		Vector3 worldPos = Camera.main.ViewportToWorldPoint(new Vector3(1.2f, 1, player.transform.position.z - Camera.main.transform.position.z));
+		groundCreateMinDistanceFromPlayer = worldPos.x;
 	}
 
 	// Update is called once per frame
@@ -606,15 +606,15 @@ public class TG_StaticVars : MonoBehaviour
 
 	public void PlayPunchParticleSystem(Vector3 pos)
 	{
-		GameObject goTemp = PickRandomPunchParticleSystem();
+		GameObject prefab = PickRandomPunchParticleSystem();
 
-		string poolName = goTemp.name;
+		string poolName = prefab.name;
 
 		GameObject go = TG_ObjectPooler.instance.GetGameObject(poolName);
 
 		if (go == null)
 		{
-			go = Instantiate(goTemp, pos, Quaternion.identity) as GameObject;
+			go = Instantiate(prefab, pos, Quaternion.identity);
 		}
 		else
 		{
