@@ -115,30 +115,30 @@ public class TG_LanguageScreen : MonoBehaviour
 			return;
 		}
 
-		int a = 0;
+		int i = 0;
 		int count = languages.Count;
 
-		for (a = 0; a < count; a++) 
+		for (i = 0; i < count; i++) 
 		{
 			// Every mark is cleared first. selectedIndex ends on the last matching id and keeps
 			// its old value if none match.
-			languages[a].checkMark.SetActive(false);
+			languages[i].checkMark.SetActive(false);
 
-			if(languages[a].id == TG_LanguageManager.instance.languageID)
+			if(languages[i].id == TG_LanguageManager.instance.languageID)
 			{
-				languages[a].checkMark.SetActive(true);
+				languages[i].checkMark.SetActive(true);
 
-				selectedIndex = a;
+				selectedIndex = i;
 
 				// Sends the chosen-language event on every Refresh, including each time the screen
 				// is shown.
 				if(TG_GoogleAnalyticManager.instance != null)
 				{
-					TG_GoogleAnalyticManager.instance.TrackEvent("Chosen Language", ""+languages[a].id, "", 1);
+					TG_GoogleAnalyticManager.instance.TrackEvent("Chosen Language", ""+languages[i].id, "", 1);
 
 					Dictionary<string, string> dimensions = new Dictionary<string, string> 
 					{
-					{ "Chosen Language", ""+languages[a].id }
+					{ "Chosen Language", ""+languages[i].id }
 					};
 
 					TG_Appflyer.instance.TrackRichEvent("Chosen Language", dimensions);

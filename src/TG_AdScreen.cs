@@ -89,8 +89,7 @@ public class TG_AdScreen : MonoBehaviour {
 
   void DelayWhite() {
     this.whiteImage.DOFade(0f, 0.2f).OnComplete(this.ScaleBonus);
-    Color checkerColor = new Color(1, 1, 1, 1);
-    checkerBG.color = checkerColor;
+    checkerBG.color = new Color(1, 1, 1, 1);
 
   }
 

@@ -26,8 +26,6 @@ public class TG_ChallengeItem : MonoBehaviour {
 	}
 	
   void SkipChallenge() {
-    int index = this.index;
-
     // The order matters: the skip is recorded, a new challenge is fetched for this slot, and then
     // the screen loads and shows it.
     TG_ChallengeManager.instance.ChallengeSkip(index);

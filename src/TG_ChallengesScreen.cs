@@ -184,9 +184,9 @@ public class TG_ChallengesScreen : MonoBehaviour
 
 		if( TG_GoogleAnalyticManager.instance != null ){
 			TG_GoogleAnalyticManager.instance.TrackScreen("Challenges Screen");
-			Dictionary<string,string> data1 = new Dictionary<string,string>();
-			data1.Add("Screen", "Challenges Screen");
-			TG_Appflyer.instance.TrackRichEvent( "Game Screen", data1 );
+			Dictionary<string,string> appsFlyerParam = new Dictionary<string,string>();
+			appsFlyerParam.Add("Screen", "Challenges Screen");
+			TG_Appflyer.instance.TrackRichEvent( "Game Screen", appsFlyerParam );
 		}
 	}
 	public void FadeOut(  ){
@@ -277,7 +277,7 @@ public class TG_ChallengesScreen : MonoBehaviour
 			TG_SoundManager.instance.playScoreCalcSound();
 
 			currentScript.currentProgress.text = "" + currentCounter + "/" + currentChallenge.nextCounter;
-			currentScript.slider.value = (float) currentCounter / (float)currentChallenge.nextCounter;
+			currentScript.slider.value = (float) currentCounter / currentChallenge.nextCounter;
 
 			// Ends early once the count reaches the target. The tween is killed without completing
 			// so its OnComplete does not call EndOfAnimatingChallenge a second time.
@@ -299,7 +299,7 @@ public class TG_ChallengesScreen : MonoBehaviour
 		currentScript.currentProgress.text = "" + currentChallenge.currentCounter + "/" + currentChallenge.nextCounter;
 
         
-        currentScript.slider.value = (float)currentChallenge.currentCounter / (float)currentChallenge.nextCounter;
+        currentScript.slider.value = (float)currentChallenge.currentCounter / currentChallenge.nextCounter;
 
         // A completed challenge does not call CheckNextChallenge here. The chain continues only
         // through the item animation, which is expected to reach PositionBack2, and that calls
@@ -378,7 +378,7 @@ public class TG_ChallengesScreen : MonoBehaviour
 			if( challenge.nextCounter <= 0 ){
 				challenge.nextCounter = 1;
 			}
-			script.slider.value = (float)challenge.currentCounter/ (float)challenge.nextCounter;
+			script.slider.value = (float)challenge.currentCounter/ challenge.nextCounter;
 			script.currentCounter = challenge.currentCounter;
 			script.checkedBox.SetActive( false );
 			script.uncheckedBox.SetActive( true );
@@ -397,7 +397,7 @@ public class TG_ChallengesScreen : MonoBehaviour
 		if( challenge.nextCounter <= 0 ){
 			challenge.nextCounter = 1;
 		}
-		script.slider.value = (float)challenge.currentCounter/ (float)challenge.nextCounter;
+		script.slider.value = (float)challenge.currentCounter/ challenge.nextCounter;
 		script.currentCounter = challenge.currentCounter;
 		script.checkedBox.SetActive( false );
 		script.uncheckedBox.SetActive( true );

@@ -29,10 +29,10 @@ public class TG_CostumeManager : MonoBehaviour
         int countOfAllCostumes = allCostumes.Count;
         for (int i = 0; i < countOfAllCostumes; i++)
         {
-            TG_Costume cost = allCostumes[i];
-            if (!cost.isLocked)
+            TG_Costume costume = allCostumes[i];
+            if (!costume.isLocked)
             {
-                unlockedCostumes.Add(cost);
+                unlockedCostumes.Add(costume);
             }
         }
 
@@ -45,8 +45,8 @@ public class TG_CostumeManager : MonoBehaviour
         int countOfAllCostumes = allCostumes.Count;
         for (int i = 0; i < countOfAllCostumes; i++)
         {
-            TG_Costume cost = allCostumes[i];
-            if (!cost.isLocked)
+            TG_Costume costume = allCostumes[i];
+            if (!costume.isLocked)
             {
                 totalUnlocked++;
             }
@@ -61,14 +61,14 @@ public class TG_CostumeManager : MonoBehaviour
     private void InitGatchableCostume()
     {
         int currChance = 0;
-        TG_Costume cost;
+        TG_Costume costume;
         int countGach = gathacableCostumes.Count;
         for (int i = 0; i < countGach; i++)
         {
-            cost = gathacableCostumes[i];
-            cost.chanceMin = currChance;
-            currChance += cost.chance;
-            cost.chanceMax = currChance;
+            costume = gathacableCostumes[i];
+            costume.chanceMin = currChance;
+            currChance += costume.chance;
+            costume.chanceMax = currChance;
         }
         // The total is one past the summed weights, so the draw can land on a value no range
         // covers.
@@ -77,23 +77,23 @@ public class TG_CostumeManager : MonoBehaviour
 
     public TG_Costume GetRandomGatchaCostume()
     {
-        // The int overload of Random.Range excludes the upper bound, so randomH runs from 0 to the
+        // The int overload of Random.Range excludes the upper bound, so roll runs from 0 to the
         // summed weights inclusive.
-        int randomH = UnityEngine.Random.Range(0, gathcaTotalChance);
-        TG_Costume cost;
+        int roll = UnityEngine.Random.Range(0, gathcaTotalChance);
+        TG_Costume costume;
         int countGach = gathacableCostumes.Count;
         for (int i = 0; i < countGach; i++)
         {
-            cost = gathacableCostumes[i];
-            if (cost.chanceMin <= randomH && randomH < cost.chanceMax)
+            costume = gathacableCostumes[i];
+            if (costume.chanceMin <= roll && roll < costume.chanceMax)
             {
-                return cost;
+                return costume;
             }
         }
         // Reached when the roll falls past the last range; picks uniformly instead. An empty list
         // fails here.
-        int randomHH = UnityEngine.Random.Range(0, countGach);
-        return gathacableCostumes[randomHH];
+        int randomIndex = UnityEngine.Random.Range(0, countGach);
+        return gathacableCostumes[randomIndex];
 
     }
 

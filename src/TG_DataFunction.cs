@@ -52,10 +52,10 @@ public class TG_DataFunction : MonoBehaviour {
 		int count = gameData.unlockedCustomIds.Count;
 		for(int j = 0; j < count; j++)
 		{
-			TG_Costume s = TG_CostumeManager.instance.FindCostumeWithID(gameData.unlockedCustomIds[j]);
-			if(s != null){
-				s.isLocked = false;
-				TG_CostumeManager.instance.unlockedCostumes.Add(s);
+			TG_Costume costume = TG_CostumeManager.instance.FindCostumeWithID(gameData.unlockedCustomIds[j]);
+			if(costume != null){
+				costume.isLocked = false;
+				TG_CostumeManager.instance.unlockedCostumes.Add(costume);
 			}
 		}
 	}
@@ -98,10 +98,10 @@ public class TG_DataFunction : MonoBehaviour {
 		int count = gameData.unlockedHostageIds.Count;
 		for(int j = 0; j < count; j++)
 		{
-			TG_Hostage s = TG_HostageManager.instance.FindHostageWithID(gameData.unlockedHostageIds[j]);
-			if(s != null){
-				s.isLocked = false;
-				TG_HostageManager.instance.unlockedHostages.Add(s);
+			TG_Hostage hostage = TG_HostageManager.instance.FindHostageWithID(gameData.unlockedHostageIds[j]);
+			if(hostage != null){
+				hostage.isLocked = false;
+				TG_HostageManager.instance.unlockedHostages.Add(hostage);
 			}
 		}
 	}
@@ -197,7 +197,7 @@ public class TG_DataFunction : MonoBehaviour {
 	
 	void LoadTutorial(){
 		// Any stored value other than 1 loads as tutorial off.
-		TG_GameManager.instance.tutorialOn = gameData.isTutorialOn == 1 ? true : false;
+		TG_GameManager.instance.tutorialOn = gameData.isTutorialOn == 1;
 	}
 
 	void SaveStatistics(){
@@ -282,13 +282,13 @@ public class TG_DataFunction : MonoBehaviour {
 		int minutePassed = nowDate.Minute - oldDate.Minute;
 		int secPassed = nowDate.Second - oldDate.Second;
 
-		float temp;
+		float daysPassed;
 
 		// Time passed is approximated with 365-day years and 30-day months. Per-field differences
 		// may be negative and still sum correctly, e.g. saved at 10:50:00 and loaded at 11:10:30
 		// the same day gives 3600 - 2400 + 30 = 1230 seconds.
-		temp = yearPassed * 365 + monthPassed * 30 + dayPassed; 
-		float secondsPassed = temp * 24f * 60f * 60f + hourPassed * 60 * 60 + minutePassed * 60 + secPassed;
+		daysPassed = yearPassed * 365 + monthPassed * 30 + dayPassed; 
+		float secondsPassed = daysPassed * 24f * 60f * 60f + hourPassed * 60 * 60 + minutePassed * 60 + secPassed;
 
 		// Both timers are clamped at zero, so a long absence only ends them and never leaves a
 		// negative remainder.

@@ -197,21 +197,21 @@ public class TG_GatchaScreen : MonoBehaviour
 
 		selectedCostume = TG_CostumeManager.instance.GetRandomGatchaCostume();
 
-		GameObject g = (GameObject) Instantiate(selectedCostume.costumeSelectionPrefab);
+		GameObject newCostumeSelection = Instantiate(selectedCostume.costumeSelectionPrefab);
 
-		RectTransform rect = g.GetComponent<RectTransform>();
+		RectTransform rect = newCostumeSelection.GetComponent<RectTransform>();
 		rect.localScale = new Vector3(200.0f, 200.0f, 1.0f);
 		rect.position = new Vector3(50.0f, 50.0f, 0.0f);
 
 		// With worldPositionStays false, the 200 scale and the 50,50 offset are kept as local
 		// values under hero.
-		g.transform.SetParent(hero, false);
+		newCostumeSelection.transform.SetParent(hero, false);
 
-		TG_HeroSelection tg_s = g.GetComponent<TG_HeroSelection>();
-		tg_s.character.GetComponent<SpriteRenderer>().sortingOrder = heroLayerOrder;
-		tg_s.baseLocked.SetActive(false);
-		tg_s.baseUnlocked.SetActive(true);
-		tg_s.baseUnlocked.GetComponent<SpriteRenderer>().sortingOrder = heroLayerOrder;
+		TG_HeroSelection heroSelection = newCostumeSelection.GetComponent<TG_HeroSelection>();
+		heroSelection.character.GetComponent<SpriteRenderer>().sortingOrder = heroLayerOrder;
+		heroSelection.baseLocked.SetActive(false);
+		heroSelection.baseUnlocked.SetActive(true);
+		heroSelection.baseUnlocked.GetComponent<SpriteRenderer>().sortingOrder = heroLayerOrder;
 
 		
 		TG_GoogleAnalyticManager.instance.TrackEvent("Gatcha", selectedCostume.id, "" + selectedCostume.name, 1);
@@ -245,8 +245,7 @@ public class TG_GatchaScreen : MonoBehaviour
 
 		phoneBooth.gameObject.SetActive(false);
 
-		Color c = new Color(1,1,1,1);
-		checkerBG.color = c;
+		checkerBG.color = new Color(1,1,1,1);
 	}
 
 	private void ScaleHero()

@@ -145,8 +145,7 @@ public class TG_GiftScreen : MonoBehaviour
 		
 		gift.gameObject.SetActive(false);
 
-		Color c = new Color(1,1,1,1);
-		checkerBG.color = c;
+		checkerBG.color = new Color(1,1,1,1);
 	}
 
 	private void ScaleBonus()
@@ -174,7 +173,7 @@ public class TG_GiftScreen : MonoBehaviour
 
 		next.gameObject.SetActive(true);
 
-		int currTodayTime = 0;
+		int secondsToNextGift = 0;
 		
 		// Seconds until the next gift: 3–6 hours (int max is exclusive) plus 0–2999 seconds. For
 		// example, 4 h + 1500 s = 15900.
@@ -185,14 +184,14 @@ public class TG_GiftScreen : MonoBehaviour
 		
 		countAdition += countAditionRandom;
 		
-		currTodayTime += countAdition;
+		secondsToNextGift += countAdition;
 
-		TG_DataFunction.instance.gameData.giftTime = currTodayTime;
+		TG_DataFunction.instance.gameData.giftTime = secondsToNextGift;
 
-		int h = currTodayTime / (60 * 60);
+		int h = secondsToNextGift / (60 * 60);
 		// Integer division has already floored before CeilToInt. For 15900: h = 4, m = 300/60 = 5,
 		// and the shown m+1 = 6 rounds up to the next minute.
-		int m = Mathf.CeilToInt((currTodayTime % (60 * 60)) / 60);
+		int m = Mathf.CeilToInt((secondsToNextGift % (60 * 60)) / 60);
 
 		nextGiftText.gameObject.SetActive(true);
 		nextGiftText.text = nextGiftInText.text+" "+h+" "+HRText.text+" "+(m+1)+" "+MINText.text;

@@ -95,10 +95,8 @@ public class TG_HostageManager : MonoBehaviour
     /// </summary>
     public TG_Hostage GetRandomHostage()
     {
-        int countHost = allHostages.Count;
-        int randHost = UnityEngine.Random.Range(0, countHost);
-        TG_Hostage host = allHostages[randHost];
-        return host;
+        int randHost = UnityEngine.Random.Range(0, allHostages.Count);
+        return allHostages[randHost];
 
     }
 

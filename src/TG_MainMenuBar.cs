@@ -26,12 +26,12 @@ public class TG_MainMenuBar : MonoBehaviour
 
 	public string heroScene = "SelectHeroScene";
 	public string hostageScene = "SelectHostageScene";
+	[HideInInspector]
+	public bool showComplete;
 	/// <summary>
 	/// Set true by Show() and cleared by MakeShowComplete(); while true, further Show() calls are
 	/// ignored.
 	/// </summary>
-	[HideInInspector]
-	public bool showComplete;
 	[HideInInspector]
 	public bool showing;
 	[HideInInspector]
@@ -55,7 +55,7 @@ public class TG_MainMenuBar : MonoBehaviour
     private DOTweenAnimation facebookAnim;
     void Start()
     {
-        fbHolderObject.gameObject.SetActive(false);
+        fbHolderObject.SetActive(false);
     }
 
     /// <summary>

@@ -18,18 +18,18 @@ public class TG_NewHeroJoins : MonoBehaviour
 		// Destroy is deferred until the end of the frame, so the old child still counts as a child
 		// until then.
 		Destroy (child.gameObject);
-        GameObject gameObject = Instantiate(TG_PlayerManager.instance.lastCostumePicked.costumeSelectionPrefab);
-        Vector3 scale = gameObject.transform.localScale;
+        GameObject newCostumeSelection = Instantiate(TG_PlayerManager.instance.lastCostumePicked.costumeSelectionPrefab);
+        Vector3 scale = newCostumeSelection.transform.localScale;
         // The selection prefab is scaled up to 200 so it is visible at canvas size.
         scale.Set(200, 200, 1);
-        gameObject.transform.localScale = scale;
-        TG_HeroSelection selection = gameObject.GetComponent<TG_HeroSelection>();
+        newCostumeSelection.transform.localScale = scale;
+        TG_HeroSelection selection = newCostumeSelection.GetComponent<TG_HeroSelection>();
         selection.baseLocked.SetActive(false);
         selection.baseUnlocked.SetActive(false);
         selection.PoseMode();
         // With worldPositionStays set to false the scale above is kept as a local value, and the
         // saved anchored position is applied after parenting so it is relative to the placeholder.
-        gameObject.transform.SetParent(heroPlaceHolder.transform, false);
-        gameObject.GetComponent<RectTransform>().anchoredPosition = position;
+        newCostumeSelection.transform.SetParent(heroPlaceHolder.transform, false);
+        newCostumeSelection.GetComponent<RectTransform>().anchoredPosition = position;
 	}
 }

@@ -93,7 +93,7 @@ public class TG_PrincessScreen : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The Google Analytics manager is used without a null check here.
+	/// Picks a locked hostage, or a random one when none is locked, and logs the rescue.
 	/// </summary>
 	void SelectHostage()
 	{
@@ -123,14 +123,14 @@ public class TG_PrincessScreen : MonoBehaviour
 			GameObject.Destroy(child.gameObject);
 		}
 
-		GameObject gameObject = Instantiate (selectedHostage.hostageSelectionPrefab);
-		RectTransform rectTransform = gameObject.GetComponent<RectTransform> ();
+		GameObject newHostageSelection = Instantiate (selectedHostage.hostageSelectionPrefab);
+		RectTransform rectTransform = newHostageSelection.GetComponent<RectTransform> ();
 		rectTransform.localScale = new Vector3(200, 200, 1);
 		// This position is overwritten by SetParent with worldPositionStays false, which keeps
 		// local values.
 		rectTransform.position = new Vector3(0, 0, 0);
-		gameObject.transform.SetParent (hostageParent, false);
-		TG_HeroSelection selection = gameObject.GetComponent<TG_HeroSelection> ();
+		newHostageSelection.transform.SetParent (hostageParent, false);
+		TG_HeroSelection selection = newHostageSelection.GetComponent<TG_HeroSelection> ();
 		selection.character.GetComponent<SpriteRenderer>().sortingOrder = heroLayerOrder;
 		selection.baseLocked.SetActive (false);
 		selection.baseUnlocked.SetActive (false);
@@ -145,12 +145,12 @@ public class TG_PrincessScreen : MonoBehaviour
 			GameObject.Destroy(child.gameObject);
 		}
 
-		GameObject gameObject = Instantiate (selectedHostage.hostageSelectionPrefab);
-		RectTransform rectTransform = gameObject.GetComponent<RectTransform> ();
+		GameObject newHostageSelection = Instantiate (selectedHostage.hostageSelectionPrefab);
+		RectTransform rectTransform = newHostageSelection.GetComponent<RectTransform> ();
 		rectTransform.localScale = new Vector3(200, 200, 1);
 		rectTransform.position = new Vector3(50, 50, 0);
-		gameObject.transform.SetParent (hero, false);
-		TG_HeroSelection selection = gameObject.GetComponent<TG_HeroSelection> ();
+		newHostageSelection.transform.SetParent (hero, false);
+		TG_HeroSelection selection = newHostageSelection.GetComponent<TG_HeroSelection> ();
 		selection.character.GetComponent<SpriteRenderer>().sortingOrder = heroLayerOrder;
 		selection.baseLocked.SetActive (false);
 		selection.baseUnlocked.SetActive (true);
@@ -166,12 +166,12 @@ public class TG_PrincessScreen : MonoBehaviour
 			GameObject.Destroy(child.gameObject);
 		}
 
-		GameObject gameObject = Instantiate (selectedHostage.bonusCostume.costumeSelectionPrefab);
-		RectTransform rectTransform = gameObject.GetComponent<RectTransform> ();
+		GameObject newCostumeSelection = Instantiate (selectedHostage.bonusCostume.costumeSelectionPrefab);
+		RectTransform rectTransform = newCostumeSelection.GetComponent<RectTransform> ();
 		rectTransform.localScale = new Vector3(200, 200, 1);
 		rectTransform.position = new Vector3(50, 50, 0);
-		gameObject.transform.SetParent (bonusHero, false);
-		TG_HeroSelection selection = gameObject.GetComponent<TG_HeroSelection> ();
+		newCostumeSelection.transform.SetParent (bonusHero, false);
+		TG_HeroSelection selection = newCostumeSelection.GetComponent<TG_HeroSelection> ();
 		selection.character.GetComponent<SpriteRenderer>().sortingOrder = heroLayerOrder;
 		selection.baseLocked.SetActive (false);
 		selection.baseUnlocked.SetActive (true);
@@ -343,12 +343,12 @@ public class TG_PrincessScreen : MonoBehaviour
 		white.SetActive (false);
 		cage.gameObject.SetActive (true);
 		hero.gameObject.SetActive (false);
-		Vector3 euler1 = cage.rotation.eulerAngles;
-		Vector3 euler2 = cage.rotation.eulerAngles;
-		euler1.z = -10;
-		euler2.z = 10;
-		cage.rotation = Quaternion.Euler (euler1);
-		cage.DORotate (euler2, 0.3f).SetLoops (5, LoopType.Yoyo);
+		Vector3 shakeStart = cage.rotation.eulerAngles;
+		Vector3 shakeEnd = cage.rotation.eulerAngles;
+		shakeStart.z = -10;
+		shakeEnd.z = 10;
+		cage.rotation = Quaternion.Euler (shakeStart);
+		cage.DORotate (shakeEnd, 0.3f).SetLoops (5, LoopType.Yoyo);
 		// The background colour tween has the same duration and loop count as the cage shake, so
 		// its OnComplete marks the end of both.
 		checkerBG.DOColor (new Color (1, 1, 0), 0.3f).SetLoops (5, LoopType.Yoyo).OnComplete(ShowWhite);
@@ -368,8 +368,7 @@ public class TG_PrincessScreen : MonoBehaviour
 		whiteImage.DOFade (0, 0.2f).OnComplete(ShowCongratulation);
 		// The cage is hidden while the screen is fully white, so its removal is not seen.
 		cage.gameObject.SetActive (false);
-		Color color = new Color (1, 1, 1, 1);
-		checkerBG.color = color;
+		checkerBG.color = new Color (1, 1, 1, 1);
 	}
 
 	void ShowCongratulation()

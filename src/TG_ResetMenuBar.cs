@@ -29,8 +29,7 @@ public class TG_ResetMenuBar : MonoBehaviour {
 	public void FadeIn()
 	{
 		gameObject.SetActive(true);
-		Image main = GetComponentInChildren<Image>();
 		// Fades the first child Image to full alpha over half a second, ignoring Time.timeScale.
-		main.CrossFadeAlpha(1,0.5f,true);
+		GetComponentInChildren<Image>().CrossFadeAlpha(1,0.5f,true);
 	}
 }

@@ -181,7 +181,7 @@ public class TG_ResultScreen : MonoBehaviour {
             TG_Statistic.instance.destinationCounter++;
             TG_Statistic.instance.CalculateCurrentDestination();
 
-            destinationValue.text = "" + Mathf.Floor(0) + "/" + Mathf.Floor(TG_Statistic.instance.destinationCurrent);
+            destinationValue.text = "0/" + Mathf.Floor(TG_Statistic.instance.destinationCurrent);
 
             slider.value = 0;
 
@@ -212,11 +212,11 @@ public class TG_ResultScreen : MonoBehaviour {
 	{
 		destParticlePlayed = false;
 
-        int valueInt = Mathf.FloorToInt(TG_Statistic.instance.distanceLast);
+        int progressTarget = Mathf.FloorToInt(TG_Statistic.instance.distanceLast);
         destinationCurrent = Mathf.FloorToInt(distanceLast);
 
         // Tweens the shown progress from the old total to the new total over 1.5 seconds.
-        destTween = DOTween.To(() => destinationCurrent, x => destinationCurrent = x, valueInt, 1.5f).OnUpdate(UpdateDestinationText).OnComplete(EndOfAnimatingDestination);
+        destTween = DOTween.To(() => destinationCurrent, x => destinationCurrent = x, progressTarget, 1.5f).OnUpdate(UpdateDestinationText).OnComplete(EndOfAnimatingDestination);
 	}
 
 	void UpdateDestinationText()
@@ -224,9 +224,9 @@ public class TG_ResultScreen : MonoBehaviour {
 		// A touch or an already finished animation kills the tween and jumps to the final state.
 		if(!isTouching() && !animationComplete)
 		{
-			destinationValue.text = ""+Mathf.Floor(destinationCurrent) + "/" + Mathf.Floor(TG_Statistic.instance.destinationCurrent);
+			destinationValue.text = ""+destinationCurrent + "/" + Mathf.Floor(TG_Statistic.instance.destinationCurrent);
 
-			float percentage = (float)destinationCurrent / TG_Statistic.instance.destinationCurrent;
+			float percentage = destinationCurrent / TG_Statistic.instance.destinationCurrent;
 
 			slider.value = percentage;
 
@@ -368,10 +368,10 @@ public class TG_ResultScreen : MonoBehaviour {
 	/// </summary>
 	public void StartAnimating()
 	{
-		int valueInt = Mathf.FloorToInt(TG_Statistic.instance.distanceCurrent);
+		int distanceTarget = Mathf.FloorToInt(TG_Statistic.instance.distanceCurrent);
 
 		if (!isTouching()) {
-			distTween = DOTween.To(() => distCurrent, x => distCurrent = x, valueInt, 1f).OnUpdate(UpdateDistanceText).OnComplete (EndOfAnimatingDistance);
+			distTween = DOTween.To(() => distCurrent, x => distCurrent = x, distanceTarget, 1f).OnUpdate(UpdateDistanceText).OnComplete (EndOfAnimatingDistance);
 		} else
 		{
 			// This carries the chain through the coins and the slider.
@@ -418,13 +418,13 @@ public class TG_ResultScreen : MonoBehaviour {
 
 	public void StartAnimatingCoin()
 	{
-		int valueInt = Mathf.FloorToInt(TG_Statistic.instance.coinCurrent);
+		int coinTarget = TG_Statistic.instance.coinCurrent;
 
 		// When no coins were earned, the coin tween is skipped and the chain moves straight on to
 		// the slider.
-		if (!isTouching() && !animationComplete && valueInt > 0)
+		if (!isTouching() && !animationComplete && coinTarget > 0)
 		{
-			coinTween = DOTween.To(() => coinCurrent, x => coinCurrent = x, valueInt, 1f).OnUpdate(UpdateCoinText).OnComplete (EndOfAnimatingCoin);
+			coinTween = DOTween.To(() => coinCurrent, x => coinCurrent = x, coinTarget, 1f).OnUpdate(UpdateCoinText).OnComplete (EndOfAnimatingCoin);
 		} else
 		{
 			EndOfAnimatingCoin();
@@ -450,7 +450,7 @@ public class TG_ResultScreen : MonoBehaviour {
 
 	void EndOfAnimatingCoin()
 	{
-		coinsEarned.text = "" + Mathf.FloorToInt(TG_Statistic.instance.coinCurrent);
+		coinsEarned.text = "" + TG_Statistic.instance.coinCurrent;
 
 		StartAnimatingSlider();
 	}
@@ -522,17 +522,17 @@ public class TG_ResultScreen : MonoBehaviour {
 		Vector3 posHero = oldCostumeChild.GetComponent<RectTransform>().anchoredPosition;
 		Destroy(oldCostumeChild.gameObject);
 
-		GameObject costume = (GameObject)Instantiate(TG_CostumeManager.instance.selectedCostume.costumeSelectionPrefab);
+		GameObject costume = Instantiate(TG_CostumeManager.instance.selectedCostume.costumeSelectionPrefab);
 
 		Vector3 scaleTemp = costume.transform.localScale;
 		scaleTemp.Set(1, 1, 1);
 		costume.transform.localScale = scaleTemp;
 
-		TG_HeroSelection component = costume.GetComponent<TG_HeroSelection>();
+		TG_HeroSelection heroSelection = costume.GetComponent<TG_HeroSelection>();
 
-		component.ForResultScreen();
+		heroSelection.ForResultScreen();
 
-		SpriteRenderer sprite = component.character.GetComponent<SpriteRenderer>();
+		SpriteRenderer sprite = heroSelection.character.GetComponent<SpriteRenderer>();
 		sprite.sortingOrder = heroLayerOrder;
 
 		// worldPositionStays is false, so the UI layout sets the position instead of the world

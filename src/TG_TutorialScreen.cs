@@ -25,41 +25,41 @@ public class TG_TutorialScreen : MonoBehaviour {
 	/// </summary>
 	public bool NextTutorial()
 	{
-		bool tutorialStart = true;
+		bool stillShowing = true;
 		if (TG_StaticVars.instance.tutorialStep == 0) {
-			tutorialStart = ShowTapEnemy (true);
+			stillShowing = ShowTapEnemy (true);
 			// If reach end, return and let's finish this tutorial screen
-			if (!tutorialStart) {
+			if (!stillShowing) {
 				return false;
 			}
 		} else if (TG_StaticVars.instance.tutorialStep == 1) {
-			tutorialStart = ShowTapCoin (true);
+			stillShowing = ShowTapCoin (true);
 			// If reach end, return and let's finish this tutorial screen
-			if (!tutorialStart) {
+			if (!stillShowing) {
 				return false;
 			}
 		} else if (TG_StaticVars.instance.tutorialStep == 2) {
-			tutorialStart = ShowTapObstacle (true);
+			stillShowing = ShowTapObstacle (true);
 			// If reach end, return and let's finish this tutorial screen
-			if (!tutorialStart) {
+			if (!stillShowing) {
 				return false;
 			}
 		} else if (TG_StaticVars.instance.tutorialStep == 3) {
-			tutorialStart = ShowTapJump (true);
+			stillShowing = ShowTapJump (true);
 			// If reach end, return and let's finish this tutorial screen
-			if (!tutorialStart) {
+			if (!stillShowing) {
 				return false;
 			}
 		} else if (TG_StaticVars.instance.tutorialStep == 4) {
-			tutorialStart = ShowTapJump2 (true);
+			stillShowing = ShowTapJump2 (true);
 			// If reach end, return and let's finish this tutorial screen
-			if (!tutorialStart) {
+			if (!stillShowing) {
 				return false;
 			}
 		} else if (TG_StaticVars.instance.tutorialStep == 5) {
-			tutorialStart = ShowTapFinished (true);
+			stillShowing = ShowTapFinished (true);
 			// If reach end, return and let's finish this tutorial screen
-			if (!tutorialStart) {
+			if (!stillShowing) {
 				return false;
 			}
 		}

@@ -19,8 +19,7 @@ public class TG_UIAnimations : MonoBehaviour {
 		
 		int tweenSize = doTweens.Count;
 		for (int i = 0; i < tweenSize; i++) {
-			DOTweenAnimation currTween = doTweens[i];
-			currTween.DORestart ();
+			doTweens[i].DORestart ();
 		}
 	}
 	public void ReverseAll(List<DOTweenAnimation> doTweens)
@@ -28,8 +27,7 @@ public class TG_UIAnimations : MonoBehaviour {
 		
 		int tweenSize = doTweens.Count;
 		for (int i = 0; i < tweenSize; i++) {
-			DOTweenAnimation currTween = doTweens[i];
-			currTween.DOPlayBackwards ();
+			doTweens[i].DOPlayBackwards ();
 		}
 	}
 	/// <summary>
@@ -39,8 +37,7 @@ public class TG_UIAnimations : MonoBehaviour {
 	{
 		int tweenSize = doTweens.Count;
 		for (int i = 0; i < tweenSize; i++) {
-			DOTweenAnimation currTween = doTweens[i];
-			currTween.DORestartById (id);
+			doTweens[i].DORestartById (id);
 		}
 	}
 	public void FadeIn()

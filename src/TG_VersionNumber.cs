@@ -9,8 +9,7 @@ public class TG_VersionNumber : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		string version = Application.version;
 		// A version of "1.2" is shown as "v1.2".
-		versionText.text = "v" + version;
+		versionText.text = "v" + Application.version;
 	}
 }
