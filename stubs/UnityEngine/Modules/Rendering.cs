@@ -1,5 +1,4 @@
 // Stand-in for Unity's Camera, renderers, sprites, textures and materials (engine not available here; nothing is drawn).
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -148,15 +147,14 @@ namespace UnityEngine
 		public Shader shader;
 		public Color color = Color.white;
 		public Texture mainTexture;
-		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>(), offsets = new Dictionary<string, Vector2>();
 
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
 			name = source.name; shader = source.shader; color = source.color; mainTexture = source.mainTexture;
-			scales = new Dictionary<string, Vector2>(source.scales); offsets = new Dictionary<string, Vector2>(source.offsets);
 		}
-		public void SetTextureScale(string name, Vector2 value) => scales[name] = value;
-		public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
+		// Texture tiling only changes how a texture is drawn, and nothing is drawn here.
+		public void SetTextureScale(string name, Vector2 value) { }
+		public void SetTextureOffset(string name, Vector2 value) { }
 	}
 }
